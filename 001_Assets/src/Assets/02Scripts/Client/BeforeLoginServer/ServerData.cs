@@ -1,0 +1,8 @@
+public class ServerData
+{
+    public bool status;
+
+    public string msg;
+
+    public string code;
+}

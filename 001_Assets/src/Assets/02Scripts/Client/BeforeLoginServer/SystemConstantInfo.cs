@@ -1,0 +1,6 @@
+public class SystemConstantInfo
+{
+    public int value1;
+
+    public int value2;
+}

@@ -1,0 +1,62 @@
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Framework;
+public class BubbleItem : UIBase
+{
+    #region UI的组件
+    private Transform tran_Bg;
+    private Text txt_Content;
+    private Transform targetTran;
+    private float bubbleTime;
+    #endregion
+    #region 函数
+    public override string UIName { get => "BubbleItem"; }
+    protected override bool IsUpdate => true;
+    public override void InitComponent()
+    {
+        tran_Bg = transform.Find("tran_Bg").GetComponent<Transform>();
+        txt_Content = transform.Find("tran_Bg/txt_Content").GetComponent<Text>();
+
+    }
+    public override void Awake()
+    {
+        base.Awake();
+        bubbleTime = SystemString.GetSystem("BubbleTime").Item1;
+    }
+    public override void OnDisable()
+    {
+        base.OnDisable();
+        targetTran = null;
+    }
+    public override void Show()
+    {
+        base.Show();
+    }
+
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+        if (targetTran == null)
+        {
+            return;
+        }
+        Vector3 tmpPos = Camera.main.WorldToScreenPoint(targetTran.position);
+        this.transform.position = tmpPos;
+    }
+
+    public void SetBubble(Transform tran, string bubble)
+    {
+        targetTran = tran;
+        txt_Content.text = bubble;
+        Vector3 tmpPos = Camera.main.WorldToScreenPoint(targetTran.position);
+        this.transform.position = tmpPos;
+        GameEntry.TimeModule
+            .AddTimeTask((ev) =>
+            {
+                HideItem(this);
+            }, bubbleTime, PETimeUnit.Second, 1);
+
+    }
+    #endregion
+}

@@ -1,0 +1,10 @@
+public abstract class SpecialPersonStateBase: Framework.StateBase
+{
+    protected SpecialPerson SpecialPerson;
+
+    public SpecialPersonStateBase(SpecialPerson specialPerson)
+    {
+        SpecialPerson = specialPerson;
+    }
+
+}
