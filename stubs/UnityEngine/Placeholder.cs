@@ -1,0 +1,1 @@
+// Engine stand-in: Unity cannot be had here; see README.
