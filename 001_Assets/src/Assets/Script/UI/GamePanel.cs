@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using JX;
 using System;
+using Framework;
 using DG.Tweening;
 
 public class GamePanel : UIBase

@@ -64,7 +64,7 @@ public class SpecialPersonLeaveState: SpecialPersonStateBase
         base.OnUpdate();
 
         Vector2 screenPoint = Camera.main.WorldToScreenPoint(SpecialPerson.ExcalmatoryGo.transform.position);
-        SpecialPerson.CustomerItem.position = screenPoint;
+        SpecialPerson.CustomerItem.transform.position = screenPoint;
 
     }
 

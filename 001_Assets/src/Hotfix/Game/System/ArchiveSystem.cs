@@ -188,7 +188,7 @@ namespace Framework
             {
                 if (piggyBankInfo == null)
                 {
-                    piggyBankInfo  = DataManipulation.PlayerPrefsLoad("PiggyBankInfo") as PiggyBankInfo;
+                    piggyBankInfo  = GameEntry.DataModule.PlayerPrefsLoad("PiggyBankInfo") as PiggyBankInfo;
                     if (piggyBankInfo == null)
                     {
                         piggyBankInfo = new PiggyBankInfo();
@@ -200,7 +200,7 @@ namespace Framework
 
         public void SavePiggyBankAechive()
         {
-            DataManipulation.PlayerPrefsSave("PiggyBankInfo", PiggyBankInfo);
+            GameEntry.DataModule.PlayerPrefsSave("PiggyBankInfo", PiggyBankInfo);
         }
 
        CalendarVesselInfo calendarVesselInfo;
@@ -211,7 +211,7 @@ namespace Framework
             {
                 if (calendarVesselInfo == null)
                 {
-                    calendarVesselInfo = DataManipulation.PlayerPrefsLoad("calendarVesselInfo") as CalendarVesselInfo;
+                    calendarVesselInfo = GameEntry.DataModule.PlayerPrefsLoad("calendarVesselInfo") as CalendarVesselInfo;
                     if(calendarVesselInfo == null)
                     {
                         calendarVesselInfo = new CalendarVesselInfo();
@@ -223,7 +223,7 @@ namespace Framework
 
         public void SaveCalendarVesselInfoAechive()
         {
-            DataManipulation.PlayerPrefsSave("calendarVesselInfo", CalendarVesselInfo);
+            GameEntry.DataModule.PlayerPrefsSave("calendarVesselInfo", CalendarVesselInfo);
         }
 
     }

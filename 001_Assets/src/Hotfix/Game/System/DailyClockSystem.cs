@@ -77,7 +77,7 @@ namespace Framework
 
         public void UpdateDailyClockRed()
         {
-            DailyClockInfo info = Framework.SystemManager.ArchiveSystem.GetDailyClockInfo;
+            DailyClockInfo info = SystemManager.ArchiveSystem.GetDailyClockInfo;
             if (SignConfig.SignDic.ContainsKey(info.DailyCloxkIndex))
             {
                 if (info.GrandTotalCount >= SignConfig.SignDic[info.DailyCloxkIndex].DaySign)

@@ -227,6 +227,38 @@ namespace Framework
             }
             return dic;
         }
+
+        /// <summary>
+        /// 获取指定目录下所有的非Meata资源
+        /// </summary>
+        /// <param name="path"></param>
+        public Dictionary<string, T> GetPathAssetDic<T>(string path) where T : UnityEngine.Object
+        {
+            Dictionary<string, T> dic = new Dictionary<string, T>();
+            if (assetObj == null)
+            {
+                GameLog.LogError("请先调用GameEntry.ResourceModule.SetAsset方法");
+                return dic;
+            }
+            if (Directory.Exists(path))
+            {
+                FileInfo[] files = new DirectoryInfo(path).GetFiles("*", SearchOption.AllDirectories);
+                for (int i = 0; i < files.Length; i++)
+                {
+                    if (files[i].Name.EndsWith(".meta")) continue;
+                    string fullName = files[i].FullName;
+                    fullName = fullName.Remove(0, fullName.LastIndexOf("Assets")).Replace('\\', '/');
+                    T asset = assetObj(fullName) as T;
+                    if (dic.ContainsKey(asset.name))
+                    {
+                        GameLog.Log("资源有重复=" + asset.name);
+                    }
+                    else
+                        dic.Add(asset.name, asset);
+                }
+            }
+            return dic;
+        }
         #endregion
     }
 }

@@ -11,6 +11,8 @@ using UnityEngine;
 
 public class ServerBase
 {
+    public static string RootURLString = ServerModule.DoMainName + "/";
+
     protected ServerModule ServerModule;
 
     public ServerBase(ServerModule serverModule)

@@ -36,7 +36,7 @@ public class AchitvementTaskItem : UIBase
         OnClick(btn_Goto, OnClickGoto);
         OnClick(btn_Receive, OnClickReceive);
     }
-    int taskIndex;
+    public int taskIndex;
     public void Init(int index)
     {
         taskIndex = index;

@@ -1,4 +1,3 @@
-using DWCManager;
 using Framework;
 using UnityEngine;
 using UnityEngine.UI;

@@ -197,15 +197,13 @@ public class TaskPanel : UIBase
 
     private void UpdateAchitvement()
     {
-        int index = 0;
-
         foreach (var item in SystemManager.TaskSystem.ArchivementDic)
         {
-            index++;
-            if (SystemManager.TaskSystem.info.achievementTaskInfos.Find((t) => t.TaskType == item.Key).receiveIndex >= item.Value.Count)
+            AchitvementTaskItem doneItem = achitvementTaskItem.Find((t) => t.taskIndex == item.Key);
+            if (doneItem != null && SystemManager.TaskSystem.info.achievementTaskInfos.Find((t) => t.TaskType == item.Key).receiveIndex >= item.Value.Count)
             {
-                GameEntry.UIModule.Destroy(achitvementTaskItem[index]);
-                achitvementTaskItem.Remove(achitvementTaskItem[index]);
+                GameEntry.UIModule.Destroy(doneItem);
+                achitvementTaskItem.Remove(doneItem);
             }
         }
 

@@ -1,1 +1,0 @@
-// Engine stand-in: Unity cannot be had here; see README.

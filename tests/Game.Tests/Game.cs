@@ -1,0 +1,70 @@
+// The game started as the Player starts it (stubs/Player), on a fresh PlayerPrefs folder and, when asked,
+// with the game-server stand-in on a free loopback port. One game at a time: the game has static state.
+using System;
+using System.IO;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+    public PlayerConsole Player { get; private set; }
+    public Server Server { get; }
+    public string Prefs { get; }
+    readonly StringWriter log = new StringWriter();
+    readonly TextWriter console = Console.Out;
+    readonly bool ownServer;
+
+    public Game(bool withServer = true, string prefs = null, Server server = null)
+    {
+        Prefs = prefs ?? Directory.CreateTempSubdirectory("arcade-prefs").FullName;
+        Server = server ?? (withServer ? Server.Start(0, Path.Combine(Prefs, "server-state.json")) : null);
+        ownServer = server == null;
+        Console.SetOut(log);
+        Start();
+    }
+
+    /// <summary>What the game and the engine logged so far.</summary>
+    public string Log => log.ToString();
+
+    /// <summary>Runs Player commands; answers what they printed.</summary>
+    public string Do(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        foreach (string command in commands) Player.Execute(command, output);
+        return output.ToString();
+    }
+
+    /// <summary>Quits and starts the game again on the same PlayerPrefs folder and server.</summary>
+    public void Restart()
+    {
+        Stop();
+        Start();
+    }
+
+    void Start()
+    {
+        Engine.Reset();
+        foreach (FieldInfo field in typeof(SystemManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            field.SetValue(null, null);
+        Engine.PersistentDataPath = Prefs;
+        Engine.ServerBaseAddress = Server?.BaseAddress;
+        Player = new PlayerConsole();
+        Player.Start();
+    }
+
+    void Stop()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Stop();
+        Console.SetOut(console);
+        if (ownServer) Server?.Stop();
+    }
+}
