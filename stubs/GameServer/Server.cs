@@ -19,6 +19,9 @@ namespace GameServer
     {
         private const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
 
+        // Asked before sign-in too: answered without a token (not with one the server does not know).
+        private static readonly HashSet<string> ForGuests = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "/api/user/channel_advert" };
+
         private readonly HttpListener listener;
         private readonly Thread thread;
         private readonly ServerState state;
@@ -144,8 +147,8 @@ namespace GameServer
                 NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd());
                 if (userRoutes.TryGetValue(path, out Func<NameValueCollection, User, object> userRoute))
                 {
-                    User user = Authorize(request);
-                    if (user == null)
+                    User user = Authorize(request, out string token);
+                    if (user == null && (token.Length > 0 || !ForGuests.Contains(path)))
                     {
                         code = 401;
                         answer = Fail(401, "登录已失效，请重新登录");
@@ -171,6 +174,8 @@ namespace GameServer
                 answer = Fail(500, e.Message);
             }
             byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer));
+            // logged before the answer goes out, so that the client finds its request in the log
+            Log?.WriteLine($"{request.HttpMethod} {path} {code}");
             try
             {
                 context.Response.StatusCode = code;
@@ -182,15 +187,13 @@ namespace GameServer
             catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException || e is IOException)
             {
                 // the listener has already answered (e.g. 411 to a POST without a length) or the client has gone
-                code = 0;
             }
-            Log?.WriteLine($"{request.HttpMethod} {path} {code}");
         }
 
-        private User Authorize(HttpListenerRequest request)
+        private User Authorize(HttpListenerRequest request, out string token)
         {
             string header = request.Headers["Authorization"] ?? "";
-            string token = header.StartsWith("Bearer ") ? header.Substring(7).Trim() : "";
+            token = header.StartsWith("Bearer ") ? header.Substring(7).Trim() : "";
             return state.Tokens.TryGetValue(token, out string userId) ? state.Users[userId] : null;
         }
 

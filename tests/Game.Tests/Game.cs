@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -50,11 +51,16 @@ public sealed class Game : IDisposable
         Engine.Reset();
         foreach (FieldInfo field in typeof(SystemManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             field.SetValue(null, null);
+        Engine.DataPath = Assets();
         Engine.PersistentDataPath = Prefs;
         Engine.ServerBaseAddress = Server?.BaseAddress;
         Player = new PlayerConsole();
         Player.Start();
     }
+
+    /// <summary>The repository's asset folder, wherever the tests were built.</summary>
+    static string Assets([CallerFilePath] string here = "") =>
+        Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "001_Assets", "src", "Assets"));
 
     void Stop()
     {

@@ -35,7 +35,7 @@ namespace Framework
 
         public void ShowPopTwoPenl(string content, string title, Action determine, Action cancel)
         {
-            GameEntry.UIModule.ShowPanel<PopTwoPanel>(panel => panel.ShowPopTwoPanel(content, title, determine, cancel));
+            GameEntry.UIModule.ShowResPanel<PopTwoPanel>(panel => panel.ShowPopTwoPanel(content, title, determine, cancel));
         }
     }
 }
