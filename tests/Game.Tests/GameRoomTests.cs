@@ -48,7 +48,7 @@ public class GameRoomTests
             Assert.Contains("== " + panel + " (", screen);
         Assert.Contains("GoldBg/txt_Gold = 500", screen);
         Assert.Contains("RedPackBg/txt_RedPack = 0.00元", screen);
-        GameObject room = GameObject.Find("GameScenes");
+        GameObject room = GamingRoom.Instance.ScenesGo;
         Assert.True(room.transform.Find("GameConsoleArray/1号街机").gameObject.activeSelf);
         Assert.False(room.transform.Find("GameConsoleArray/2号街机").gameObject.activeSelf);
         Assert.NotNull(room.transform.Find("Counter/WaiterVessel/Waiter_0/waiter_1"));
@@ -129,7 +129,7 @@ public class GameRoomTests
         Assert.Contains("GoldBg/txt_Gold = 540", screen);
         Assert.Equal(16, SystemManager.BaseSystem.GetRed());
         Assert.Equal((0, 0), GamingRoom.Instance.GameConsoleArray.GetAllReward());
-        Assert.DoesNotContain("MoneyGetPanel", screen);
+        Assert.DoesNotContain("== MoneyGetPanel", screen);
     }
 
     [Fact]
@@ -138,7 +138,7 @@ public class GameRoomTests
         using Game game = Enter(keepRewards: true);
         game.Do("click StartBusinessPanel/tran_Bg/Bg/Bottom/btn_Receive", "wait 100");
         Assert.True(Seats.isDamage);
-        Assert.True(GameObject.Find("GameScenes").transform.Find("GameConsoleArray/1号街机/GamingDamage/DamageIcon").gameObject.activeSelf);
+        Assert.True(GamingRoom.Instance.ScenesGo.transform.Find("GameConsoleArray/1号街机/GamingDamage/DamageIcon").gameObject.activeSelf);
 
         game.Do("click " + Console1 + "GamingDamage", "wait 1", "click RepairPanel/tran_Bg/Bg/btn_Repair", "wait 10");
 
@@ -159,12 +159,14 @@ public class GameRoomTests
         Assert.Contains("txt_AutoSoclicit = 0/5", game.Do("screen"));
         game.Do("click " + Hud + "btn_AutoSolicit");
         Assert.Equal(customers + 6, Customers);
-        game.Do("click " + Hud + "btn_DayTask", "wait 1", "click TaskPanel/tran_Bg/Bg/Content/tran_DailyTask/Viewport/tran_DailyTaskContent/DailyTaskItem[2]/Bg/btn_Goto", "wait 1");
+        game.Do("wait 6", "click " + Hud + "btn_DayTask", "wait 1", "click TaskPanel/tran_Bg/Bg/Content/tran_DailyTask/Viewport/tran_DailyTaskContent/DailyTaskItem[2]/Bg/btn_Goto", "wait 1");
         Assert.Contains("txt_UseCount = 今日剩余4次", game.Do("screen"));
+        customers = Customers;
         game.Do("click AutoSolicitPanel/tran_Bg/Bg/btn_Receive");
-        Assert.Equal(customers + 11, Customers);
-        game.Do("click " + Hud + "btn_AutoSolicit", "click " + Hud + "btn_AutoSolicit", "click " + Hud + "btn_AutoSolicit", "wait 1");
+        Assert.Equal(customers + 5, Customers);
+        Assert.DoesNotContain("== AutoSolicitPanel", game.Do("wait 6", "screen"));
 
+        for (int i = 0; i < 5; i++) game.Do("click " + Hud + "btn_AutoSolicit");
         Assert.Contains("TipsItem/txt_TmpContent = 今日一键揽客次数为0", game.Do("click " + Hud + "btn_AutoSolicit", "wait 1", "screen"));
         Assert.Equal(0, SystemManager.CustomerSystem.CustomerInfo.Byvideoquickgetclickcount);
     }
@@ -186,7 +188,9 @@ public class GameRoomTests
     public void The_bar_fills_to_its_limit_and_its_recharge_is_received_as_coins()
     {
         using Game game = Enter();
-        Assert.Matches("txt_RechargeAmount = (9|18)\r?\n", game.Do("screen"));
+        int recharge = SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount;
+        game.Do("wait 11");
+        Assert.Equal(recharge + 9, SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount);
 
         Assert.Contains("btn_RechargeAmount/txt_RechargeAmount = 100", game.Do("wait 130", "screen"));
         Assert.Contains("RechargeRewardsPanel/tran_Bg/Bg/txt_Reward = +100", game.Do("click " + Hud + "btn_RechargeAmount", "wait 1", "screen"));

@@ -93,6 +93,7 @@ public class DWCManagerGameItem : UIBase
                     saveInfo.DwcGameSaveDataList.Add(findData);
                 }
                 tmpItem.Init(curData);
+                UpdateItemState();
             });
             tmpIndex++;
 

@@ -81,6 +81,7 @@ public class DWCManagerPersonelItem : UIBase
                     saveInfo.DwcRoleSaveDataList.Add(findData);
                 }
                 tmpItem.Init(roleItem);
+                UpdateWaiterItem();
              });
         }
     }

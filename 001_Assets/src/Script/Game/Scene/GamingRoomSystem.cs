@@ -258,6 +258,7 @@ public class GamingRoomSystem : SystemBase
                 if (personnelItem != null)
                 {
                     tmpWaiterInfo.PictureName = personnelItem.Picture_name;
+                    tmpWaiterInfo.WaiterLv = data.RoleLevel;
                     tmpWaiterInfo.DWCPersonnelItem = personnelItem;
 
                     WaiterInfoDic.Add(i, tmpWaiterInfo);

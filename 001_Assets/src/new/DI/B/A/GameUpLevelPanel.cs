@@ -95,7 +95,7 @@ public class GameUpLevelPanel : UIBase
         txt_rewardCount.text = info.give_money.ToString();
         txt_GameTimeCount.text = info.cook_time.ToString() + "s";
         txt_incomeCount.text = info.sell_price.ToString();
-        txt_money.text = info.need_money.ToString();
+        txt_money.text = dwcTarget.need_money.ToString();
         //下一级
         txt_NextRewardCount.text = dwcTarget.give_money.ToString();
         txt_NextGameTimeCount.text = dwcTarget.cook_time.ToString();

@@ -28,7 +28,7 @@ public class MaskPanel : UIBase
         base.Show();
         int _time = SystemString.GetSystem("RecheckTimes").Item1 * SystemString.GetSystem("RecheckTimes").Item2;
 
-        GameEntry.TimeModule.AddTimeTask(tid =>
+        timeId = GameEntry.TimeModule.AddTimeTask(tid =>
        {
            timeId = tid;
            HidePanel(this);
