@@ -46,6 +46,8 @@ public class GameRoomTests
         string screen = game.Do("screen");
         foreach (string panel in new[] { "GamePanel", "TipsVesselPanel", "VesselPanel", "CoinVesselPanel", "RewardsVesselPanel", "BubbleVesselPanel", "ExpressionVesselPanel" })
             Assert.Contains("== " + panel + " (", screen);
+        Assert.Contains("NameBg/txt_Name = 玩家100001", screen);
+        Assert.Contains("LevelBg/txt_Level = 1", screen);
         Assert.Contains("GoldBg/txt_Gold = 500", screen);
         Assert.Contains("RedPackBg/txt_RedPack = 0.00元", screen);
         GameObject room = GamingRoom.Instance.ScenesGo;
@@ -70,17 +72,17 @@ public class GameRoomTests
         Assert.Contains("我创建顾客", game.Log);
         Assert.True(SystemManager.ArchiveSystem.BaseInfo.IsGuide);
         game.Restart();
+        Random.InitState(1);
         string screen = game.Do("wait 6", "screen");
         Assert.Contains("== GamePanel", screen);
         Assert.DoesNotContain("NewcomerGuidePanel", screen);
-        Assert.NotEmpty(Object.FindObjectsOfType<Customer>());
+        Assert.NotEqual(0, Customers);
     }
 
     [Fact]
     public void The_first_entry_of_a_day_shows_the_day_then_the_opening_rewards()
     {
-        using Game game = new Game();
-        game.Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
+        using Game game = Enter(guide: false);
         for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
 
         Assert.Contains("CalendarVesselPanel/Bg/tran_Vessel/txt_DayTxt = 第1天", game.Do("wait 1", "screen"));

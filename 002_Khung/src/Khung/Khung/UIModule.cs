@@ -115,7 +115,17 @@ namespace Framework
                 Show(item, callback);
                 return;
             }
-            GameEntry.ResourceModule.GetABAsset<GameObject>(ResourcesEnum.UI, typeof(T).Name, prefab => Create(prefab, parent, callback));
+            GameEntry.ResourceModule.GetABAsset<GameObject>(ResourcesEnum.UI, typeof(T).Name, prefab =>
+            {
+                //子项已唤醒则立即显示并回调（调用方在循环中使用子项）
+                item = Create(prefab, parent, callback);
+                if (item != null && item.gameObject.activeInHierarchy)
+                {
+                    Action show = item.FirstShow;
+                    item.FirstShow = null;
+                    show();
+                }
+            });
         }
 
         /// <summary>

@@ -45,13 +45,12 @@ public class DWCManagerDecorationTypeItem : UIBase
             ShowItem<DecorationItem>(tran_Content, item =>
             {
                 var tmpItem = item as DecorationItem;
-                tmpItem.init(infoList[tmpIndex], tmpIndex);
+                tmpItem.init(infoList[i], tmpIndex);
                 if (AllDecortionItem == null)
                 {
                     AllDecortionItem = new List<DecorationItem>();
                 }
                 AllDecortionItem.Add(tmpItem);
-                UpdateItemState();
             });
         }
     }

@@ -93,7 +93,6 @@ public class DWCManagerGameItem : UIBase
                     saveInfo.DwcGameSaveDataList.Add(findData);
                 }
                 tmpItem.Init(curData);
-                UpdateItemState();
             });
             tmpIndex++;
 

@@ -81,7 +81,6 @@ public class DWCManagerPersonelItem : UIBase
                     saveInfo.DwcRoleSaveDataList.Add(findData);
                 }
                 tmpItem.Init(roleItem);
-                UpdateWaiterItem();
              });
         }
     }

@@ -173,6 +173,8 @@ public class GamePanel : UIBase
     public override void Show()
     {
         base.Show();
+        txt_Name.text = MainEntry.ServerModule.PersonalInfo.userName;
+        txt_Level.text = MainEntry.ServerModule.PersonalInfo.userLevel.ToString();
         img_TaskBack.gameObject.SetActive(false);
         ShowGuideTask();
     }

@@ -133,7 +133,6 @@ public class DailyClockInItem : UIBase
             {
                 clockInInfo.DailyCloxkIndex++;
 
-                clockInInfo.GrandTotalCount++;
                 clockInInfo.LastLoginTime = TimeTool.GetNowDayTimeInt();
 
                 SystemManager.ArchiveSystem.SaveDailyClockInfoArchive();

@@ -39,13 +39,13 @@ public class DecorationItem : UIBase
         txt_money = transform.Find("tran_buy/txt_money").GetComponent<Text>();
         tran_Frame = transform.Find("tran_Frame").GetComponent<Transform>();
         tran_Mask = transform.Find("tran_Mask").GetComponent<Transform>();
+        button = GetComponent<Button>();
     }
 
     public override void Start()
     {
         base.Start();
         //点击显示 装修面板界面
-        button = GetComponent<Button>();
         OnClick(button, OnClickBtn);
     }
 
