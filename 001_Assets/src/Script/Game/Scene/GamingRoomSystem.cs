@@ -871,7 +871,7 @@ public class GamingRoomSystem : SystemBase
 
         SystemManager.ArchiveSystem.SaveCustomerInfoArchive();
 
-        return SpecialPersonList[specialPersonIndex];
+        return specialPersonIndex < 0 ? null : SpecialPersonList[specialPersonIndex];
     }
 
 
