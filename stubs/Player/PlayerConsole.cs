@@ -62,8 +62,7 @@ public class PlayerConsole
 
     public void Wait(float seconds)
     {
-        int frames = (int)Math.Round(seconds / Engine.FrameTime);
-        for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.Frame();
+        Engine.Run(seconds);
     }
 
     /// <summary>Presses what is at the path: its click handlers (Button, Toggle, ...) and OnMouseUpAsButton
@@ -76,9 +75,8 @@ public class PlayerConsole
             output.WriteLine(target == null ? "no object at " + path : path + " is not active");
             return;
         }
-        Vector3 at = target.transform is RectTransform ? target.transform.position : Camera.main.WorldToScreenPoint(target.transform.position);
         Engine.PressMouse(target);
-        PointerEventData data = new PointerEventData(EventSystem.current) { position = at, pointerPress = target };
+        PointerEventData data = new PointerEventData(EventSystem.current);
         PointerClick(target, data);
         Collider2D[] colliders = target.GetComponents<Collider2D>();
         if (colliders.Length == 0 || Array.Exists(colliders, c => c.enabled)) target.SendMessage("OnMouseUpAsButton");

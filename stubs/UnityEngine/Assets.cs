@@ -13,15 +13,7 @@ namespace UnityEngine
         public string text { get; }
     }
 
-    public sealed class Texture2D : Object
-    {
-        public Texture2D(int width, int height) { }
-    }
-
-    public sealed class Sprite : Object
-    {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
-    }
+    public sealed class Sprite : Object { }
 
     public sealed class AudioClip : Object { }
 
@@ -40,8 +32,6 @@ namespace UnityEngine
 
         internal static Object Load(string dir, string name, Type type)
         {
-            if (typeof(Component).IsAssignableFrom(type))
-                return (Load(dir, name, typeof(GameObject)) as GameObject)?.GetComponent(type);
             string key = Path.Combine(dir, name) + "|" + type.FullName;
             if (cache.TryGetValue(key, out Object hit) && hit != null) return hit;
             string baseName = Path.GetFileName(name);
@@ -117,7 +107,6 @@ namespace UnityEngine
         {
             Object o;
             if (type == typeof(GameObject)) o = new GameObject(name ?? "", true, null, true) { lenient = true };
-            else if (type == typeof(Texture2D)) o = new Texture2D(0, 0);
             else if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
             else o = (Object)Activator.CreateInstance(type, true);
             if (name != null) o.name = name;

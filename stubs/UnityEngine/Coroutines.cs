@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine: coroutines and what they wait for.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,20 +12,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>Waits, a frame at a time, until the predicate holds (as a nested coroutine).</summary>
-    public sealed class WaitUntil : IEnumerator
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public object Current => null;
-        public bool MoveNext() => !predicate();
-        public void Reset() { }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float resumeAt;
@@ -38,7 +26,6 @@ namespace UnityEngine
     {
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Complete()
         {
             progress = 1f;

@@ -79,11 +79,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs frames for the given seconds of game time.</summary>
+        /// <summary>Runs frames for the given seconds of game time, or until the game has quit.</summary>
         public static void Run(float seconds)
         {
             int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames; i++) Frame();
+            for (int i = 0; i < frames && !QuitRequested; i++) Frame();
         }
 
         /// <summary>A press on the target: the mouse button is down during the next frame.</summary>
@@ -275,7 +275,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, routine = routine };
+            Coroutine c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -347,8 +347,6 @@ namespace UnityEngine
         static double now;
         public static float time => (float)now;
         public static float deltaTime => Engine.FrameTime;
-        public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float realtimeSinceStartup => (float)now;
         public static int frameCount { get; private set; }
 
         internal static void Tick()
@@ -428,7 +426,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message?.ToString());
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString());
         public static void LogError(object message) => Write(LogType.Error, message?.ToString());
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
 

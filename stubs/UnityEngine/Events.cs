@@ -58,8 +58,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }

@@ -127,8 +127,5 @@ namespace UnityEngine
         internal bool awoken, started, onEnabled;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.routine == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
     }
 }

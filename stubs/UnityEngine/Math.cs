@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: vectors, quaternions, Color, Rect, Mathf and Random.
+// Stand-in for Unity's engine: vectors, quaternions, Color, Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -96,13 +96,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    }
-
-    [Serializable]
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     public static class Mathf

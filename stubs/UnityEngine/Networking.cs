@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
     /// Engine.ServerBaseAddress replaces scheme, host and port of the URL; unset, the connection fails.</summary>
     public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         WWWForm form;
@@ -43,7 +42,6 @@ namespace UnityEngine.Networking
         public string method { get; set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public Result result { get; private set; }
         public bool isDone { get; private set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
 
@@ -89,7 +87,6 @@ namespace UnityEngine.Networking
                 {
                     responseCode = (long)response.StatusCode;
                     downloadHandler.data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    result = response.IsSuccessStatusCode ? Result.Success : Result.ProtocolError;
                     if (!response.IsSuccessStatusCode) error = $"HTTP/1.1 {responseCode} {response.ReasonPhrase}";
                 }
             }
@@ -103,7 +100,6 @@ namespace UnityEngine.Networking
         {
             error = message;
             responseCode = 0;
-            result = Result.ConnectionError;
         }
     }
 }

@@ -3,8 +3,8 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>Progress reaches 0.9 in the next frame; the frame after (once allowSceneActivation is set) every
-        /// root not kept by DontDestroyOnLoad is destroyed and the new, empty scene is active.</summary>
+        /// <summary>Progress reaches 0.9 in the next frame; the frame after, every root not kept by
+        /// DontDestroyOnLoad is destroyed and the new, empty scene is active.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();
@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
                     op.progress = 0.9f;
                     return true;
                 }
-                if (!op.allowSceneActivation) return true;
                 foreach (GameObject root in Engine.Roots)
                     if (!root.keep) Engine.DestroyNow(root);
                 op.Complete();

@@ -127,15 +127,7 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
     }
 
-    public sealed class RectTransform : Transform
-    {
-        public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-    }
+    public sealed class RectTransform : Transform { }
 
     public class UnityException : System.Exception
     {

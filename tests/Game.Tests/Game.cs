@@ -39,10 +39,19 @@ public sealed class Game : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Signs in (random numbers seeded with 1) and, unless told not to, clicks through the newcomer guide.</summary>
+    public Game Enter(bool guide = true)
+    {
+        UnityEngine.Random.InitState(1);
+        Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
+        if (guide)
+            for (int i = 1; i <= 5; i++) Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
+        return this;
+    }
+
     /// <summary>Quits and starts the game again on the same PlayerPrefs folder and server.</summary>
     public void Restart()
     {
-        Stop();
         Start();
     }
 

@@ -12,11 +12,8 @@ public class GameRoomTests
     /// clicks through the newcomer guide and, unless kept, closes the opening-day rewards.</summary>
     static Game Enter(bool guide = true, bool keepRewards = false)
     {
-        Game game = new Game();
-        Random.InitState(1);
-        game.Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
+        Game game = new Game().Enter(guide);
         if (!guide) return game;
-        for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
         game.Do("wait 3");
         if (!keepRewards) game.Do("click StartBusinessPanel/tran_Bg/Bg/btn_Close");
         return game;
@@ -82,8 +79,7 @@ public class GameRoomTests
     [Fact]
     public void The_first_entry_of_a_day_shows_the_day_then_the_opening_rewards()
     {
-        using Game game = Enter(guide: false);
-        for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
+        using Game game = new Game().Enter();
 
         Assert.Contains("CalendarVesselPanel/Bg/tran_Vessel/txt_DayTxt = 第1天", game.Do("wait 1", "screen"));
         string screen = game.Do("wait 2", "screen");

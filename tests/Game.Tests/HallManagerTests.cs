@@ -17,10 +17,7 @@ public class HallManagerTests
     /// opens the hall manager (its decoration tab).</summary>
     static Game Enter(bool open = true)
     {
-        Game game = new Game();
-        Random.InitState(1);
-        game.Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
-        for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
+        Game game = new Game().Enter();
         game.Do("wait 3", "click StartBusinessPanel/tran_Bg/Bg/btn_Close");
         if (open) game.Do("click GamePanel/tran_Bg/Bg/UIBtn/btn_DWCManager", "wait 1");
         return game;

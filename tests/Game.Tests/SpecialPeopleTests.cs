@@ -27,10 +27,7 @@ public class SpecialPeopleTests : IDisposable
         foreach ((string key, int value) in values) config["SystemConstant"][key]["value1"] = value;
         File.WriteAllText(Path.Combine(dir, "config.json"), config.ToString());
         server = Server.Start(0, Path.Combine(dir, "state.json"), Path.Combine(dir, "config.json"));
-        game = new Game(server: server);
-        UnityEngine.Random.InitState(1);
-        game.Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
-        for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
+        game = new Game(server: server).Enter();
     }
 
     public void Dispose()

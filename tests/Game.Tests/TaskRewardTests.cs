@@ -1,5 +1,4 @@
 using Framework;
-using UnityEngine;
 using Xunit;
 
 public class TaskRewardTests
@@ -15,10 +14,7 @@ public class TaskRewardTests
     /// (auto service: customers play by themselves) or closes the opening-day rewards.</summary>
     static Game Enter(bool openingRewards = false)
     {
-        Game game = new Game();
-        Random.InitState(1);
-        game.Do("click MainPanel/tran_Bg/Bg/btn_Login", "wait 5");
-        for (int i = 1; i <= 5; i++) game.Do($"click NewcomerGuidePanel/Bg/tran_Guide_{i}/GuideImg/btn_Guide_{i}");
+        Game game = new Game().Enter();
         game.Do("wait 3", openingRewards ? "click StartBusinessPanel/tran_Bg/Bg/Bottom/btn_Receive" : "click StartBusinessPanel/tran_Bg/Bg/btn_Close");
         return game;
     }
@@ -177,20 +173,19 @@ public class TaskRewardTests
         game.Do($"click {Clock}[1]/btn_Receive", "wait 1");
         Assert.DoesNotContain("RedPackRewardPanel", game.Do("screen"));
 
-        DailyClockInfo info = SystemManager.ArchiveSystem.GetDailyClockInfo;
-        info.LastLoginTime--;
-        info.DailyCloxkTime--;
-        SystemManager.ArchiveSystem.SaveDailyClockInfoArchive();
-        game.Restart();
-        game.Do("wait 6");
-        info = SystemManager.ArchiveSystem.GetDailyClockInfo;
+        DailyClockInfo NextDay()
+        {
+            DailyClockInfo day = SystemManager.ArchiveSystem.GetDailyClockInfo;
+            day.LastLoginTime--;
+            day.DailyCloxkTime--;
+            SystemManager.ArchiveSystem.SaveDailyClockInfoArchive();
+            game.Restart();
+            game.Do("wait 6");
+            return SystemManager.ArchiveSystem.GetDailyClockInfo;
+        }
+        DailyClockInfo info = NextDay();
         Assert.Equal((1, 1, 0, false), (info.GrandTotalCount, info.DailyCloxkIndex, info.DailyCloxkCount, info.IsComplete));
-        info.LastLoginTime--;
-        info.DailyCloxkTime--;
-        SystemManager.ArchiveSystem.SaveDailyClockInfoArchive();
-        game.Restart();
-        game.Do("wait 6");
-        info = SystemManager.ArchiveSystem.GetDailyClockInfo;
+        info = NextDay();
         Assert.Equal((0, 0), (info.GrandTotalCount, info.DailyCloxkIndex));
     }
 

@@ -16,9 +16,6 @@ namespace AnyThinkAds.Api
         public int y;
         public int width;
         public int height;
-        public string backgroundColor;
-        public string textColor;
-        public int textSize;
 
         public ATNativeItemProperty(int x, int y, int width, int height, string backgroundColor, string textColor, int textSize)
         {
@@ -26,9 +23,6 @@ namespace AnyThinkAds.Api
             this.y = y;
             this.width = width;
             this.height = height;
-            this.backgroundColor = backgroundColor;
-            this.textColor = textColor;
-            this.textSize = textSize;
         }
     }
 

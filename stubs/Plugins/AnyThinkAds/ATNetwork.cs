@@ -132,15 +132,8 @@ namespace AnyThinkAds.Api
 
     public class ATSize
     {
-        public int width;
-        public int height;
-        public bool usesPixel;
-
         public ATSize(int width, int height, bool usesPixel = false)
         {
-            this.width = width;
-            this.height = height;
-            this.usesPixel = usesPixel;
         }
     }
 }

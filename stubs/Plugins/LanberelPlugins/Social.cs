@@ -82,13 +82,11 @@ namespace LanberelPlugins
         }
 
         /// <summary>
-        /// The QR code image of text: a width x height sprite named after the text (art is a blank placeholder in the engine stand-in).
+        /// The QR code image of text: a sprite named after the text (art is a blank placeholder in the engine stand-in).
         /// </summary>
         public static Sprite GetQRCodeImage(int width, int height, string text)
         {
-            Sprite sprite = Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
-            sprite.name = text;
-            return sprite;
+            return new Sprite { name = text };
         }
 
         /// <summary>

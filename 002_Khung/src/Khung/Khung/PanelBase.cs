@@ -69,13 +69,19 @@ namespace Framework
 
         private void Update()
         {
-            if (FirstShow != null)
-            {
-                Action show = FirstShow;
-                FirstShow = null;
-                show();
-            }
+            RunFirstShow();
             if (IsUpdate) OnUpdate();
+        }
+
+        /// <summary>
+        /// 执行首次显示（只执行一次）
+        /// </summary>
+        internal void RunFirstShow()
+        {
+            if (FirstShow == null) return;
+            Action show = FirstShow;
+            FirstShow = null;
+            show();
         }
 
         public void ShowPanel<T>(Action<PanelBase> callback = null) where T : PanelBase

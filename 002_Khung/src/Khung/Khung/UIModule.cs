@@ -119,12 +119,7 @@ namespace Framework
             {
                 //子项已唤醒则立即显示并回调（调用方在循环中使用子项）
                 item = Create(prefab, parent, callback);
-                if (item != null && item.gameObject.activeInHierarchy)
-                {
-                    Action show = item.FirstShow;
-                    item.FirstShow = null;
-                    show();
-                }
+                if (item != null && item.gameObject.activeInHierarchy) item.RunFirstShow();
             });
         }
 

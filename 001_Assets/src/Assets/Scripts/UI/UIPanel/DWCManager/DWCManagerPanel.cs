@@ -121,7 +121,6 @@ public class DWCManagerPanel : UIBase
         {
             DWCManagerDecorationItem data = item as DWCManagerDecorationItem;
             itemList[0] = data;
-            if (tog_Game.isOn || tog_Personel.isOn) HideItem(data);
         });
     }
     private void ShowGamePanel()

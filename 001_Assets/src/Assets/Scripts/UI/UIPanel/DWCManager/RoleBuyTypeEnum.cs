@@ -1,7 +1,7 @@
 /// <summary>
 /// BuyRolePanel.Init 的状态：0 购买，非0 已满级
 /// </summary>
-public enum RoleBuyTypeEnum
+public static class RoleBuyTypeEnum
 {
-    upRole = 1,
+    public const int upRole = 1;
 }

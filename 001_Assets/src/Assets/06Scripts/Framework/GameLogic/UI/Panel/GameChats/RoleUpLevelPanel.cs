@@ -91,7 +91,7 @@ public class RoleUpLevelPanel : UIBase
             {
                 ShowPanel<BuyRolePanel>(item =>
                 {
-                    (item as BuyRolePanel).Init(userName, (int)RoleBuyTypeEnum.upRole);
+                    (item as BuyRolePanel).Init(userName, RoleBuyTypeEnum.upRole);
                     HidePanel(this);
                 });
             }
