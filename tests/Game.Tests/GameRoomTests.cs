@@ -131,13 +131,17 @@ public class GameRoomTests
     }
 
     [Fact]
-    public void A_console_breaks_after_its_customers_and_works_again_after_the_repair_ad()
+    public void A_console_breaks_after_its_customers_stays_broken_after_a_restart_and_works_again_after_the_repair_ad()
     {
         using Game game = Enter(keepRewards: true);
         game.Do("click StartBusinessPanel/tran_Bg/Bg/Bottom/btn_Receive", "wait 100");
         Assert.True(Seats.isDamage);
         Assert.True(GamingRoom.Instance.ScenesGo.transform.Find("GameConsoleArray/1号街机/GamingDamage/DamageIcon").gameObject.activeSelf);
 
+        game.Restart();
+        game.Do("wait 6");
+        Assert.True(Seats.isDamage);
+        Assert.True(GamingRoom.Instance.ScenesGo.transform.Find("GameConsoleArray/1号街机/GamingDamage/DamageIcon").gameObject.activeSelf);
         game.Do("click " + Console1 + "GamingDamage", "wait 1", "click RepairPanel/tran_Bg/Bg/btn_Repair", "wait 10");
 
         Assert.False(Seats.isDamage);
@@ -179,7 +183,11 @@ public class GameRoomTests
         string screen = game.Do("wait 20", "screen");
         Assert.Matches("btn_AutoServing/txt_AutoServing = 04:[0-3]", screen);
         Assert.Matches("btn_DoubleIncome/txt_DoubleIncome = 04:[2-4]", screen);
-        Assert.True(GamingRoom.Instance.GameConsoleArray.GetAllReward().Item1 >= 40);
+        game.Do("click " + Console1 + "GamingPrice_Left", "wait 1");
+        int coins = 0;
+        foreach (GameConsole console in GamingRoom.Instance.GameConsoleArray.gameConsoleArray) coins += console.GetCoin().Item1;
+        Assert.True(coins >= 20);
+        Assert.Contains("GoldBg/txt_Gold = " + (500 + 2 * coins), game.Do("click MoneyGetPanel/tran_Bg/Bg/btn_NormalReceive", "wait 3", "screen"));
     }
 
     [Fact]

@@ -118,6 +118,7 @@ public class HallManagerTests
         Assert.Equal(200, Coins);
         Assert.Equal(8, SystemManager.BaseSystem.GetRed());
         Assert.Equal(2, Save.DwcGameSaveDataList.Find(g => g.GameName == "推币机").GameLevel);
+        Assert.Equal(20, SystemManager.GamingRoomSystem.GameInfoList.Find(g => g.GameName == "推币机").DWCGameItem.sell_price);
         Assert.True(Shown<GameItem>("推币机", "btn_BgBtn/tran_BuyOk"));
     }
 
@@ -141,7 +142,10 @@ public class HallManagerTests
     public void Upgrading_a_waiter_to_the_top_level_speeds_the_counter_and_then_shows_the_maximum()
     {
         using Game game = Enter();
-        game.Do("click GamePanel/tran_Bg/Bg/btn_TestAddMoney", Tab + "Personel", "wait 1", "click " + Staff + "PersonelItem", "wait 1");
+        string screen = game.Do("click GamePanel/tran_Bg/Bg/btn_TestAddMoney", Tab + "Personel", "wait 1", "click " + Staff + "PersonelItem", "wait 1", "screen");
+        Assert.Contains("Prompt/txt_PromptCount = 提升收银速度<color=#14B031>0%</color>", screen);
+        Assert.Contains("income/txt_incomeCount = 0", screen);
+        Assert.Contains("nextIncome/txt_nextIncomeCount = 20", screen);
 
         game.Do("click RoleUpLevelPanel/tran_Bg/Bg/btn_Buy", "wait 2");
         Assert.Equal(100400, Coins);
@@ -149,7 +153,7 @@ public class HallManagerTests
         Assert.Equal(2, SystemManager.GamingRoomSystem.GetRoleInfo(0).WaiterLv);
         for (int i = 2; i < 10; i++) game.Do("click RoleUpLevelPanel/tran_Bg/Bg/btn_Buy", "wait 2");
 
-        string screen = game.Do("screen");
+        screen = game.Do("screen");
         Assert.Equal(10, Save.DwcRoleSaveDataList.Find(r => r.RoleName == "小美").RoleLevel);
         Assert.Equal(100500 - 4100, Coins);
         Assert.DoesNotContain("== RoleUpLevelPanel", screen);

@@ -70,11 +70,13 @@ public class TaskRewardTests
     {
         using Game game = Enter(openingRewards: true);
         game.Do("wait 20", "click richman", "wait 1", "click SpecialNpcPanel/tran_Bg/Bg/btn_Receive", "wait 8");
-        game.Do("click " + Hud + "btn_RechargeAmount", "wait 1", "click RechargeRewardsPanel/tran_Bg/Bg/btn_Repair", "wait 3");
+        game.Do("click " + Hud + "btn_DayTask", "wait 1");
+        int recharge = SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount;
+        Assert.Contains($"RechargeRewardsPanel/tran_Bg/Bg/txt_Reward = +{recharge}", game.Do($"click {Daily}[3]/Bg/btn_Goto", "wait 1", "screen"));
+        game.Do("click RechargeRewardsPanel/tran_Bg/Bg/btn_Repair", "wait 3");
         OneKeySolicit(game);
         OneKeySolicit(game);
-        int recharge = SystemManager.TaskSystem.info.dailyTaskInfos.Find(t => t.TaskId == 4).TaskSchedule;
-        Assert.True(recharge > 0);
+        Assert.Equal(recharge, SystemManager.TaskSystem.info.dailyTaskInfos.Find(t => t.TaskId == 4).TaskSchedule);
 
         string screen = game.Do("click " + Hud + "btn_DayTask", "wait 1", "screen");
         Assert.Matches(@"DailyTaskItem\[1\]/Bg/imgBarBg/txt_Count = [1-9]/20", screen);
@@ -98,6 +100,10 @@ public class TaskRewardTests
         game.Do("wait 6");
         Assert.All(SystemManager.TaskSystem.info.dailyTaskInfos, t => Assert.True(t.TaskSchedule == 0 && !t.IsReward));
         Assert.Contains("DailyTaskItem[4]/Bg/imgBarBg/txt_Count = 0/1", game.Do("click " + Hud + "btn_DayTask", "wait 1", "screen"));
+        SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount = 0;
+        screen = game.Do($"click {Daily}[3]/Bg/btn_Goto", "wait 1", "screen");
+        Assert.Contains("TipsItem/txt_TmpContent = 充值金额不足", screen);
+        Assert.DoesNotContain("== RechargeRewardsPanel", screen);
     }
 
     [Fact]

@@ -32,6 +32,7 @@ public class WithdrawTests
         Assert.Contains("txt_RedTxt = ≈1.20元", screen);
         Assert.Contains("txt_ConditionData = 消耗视频币(1/1)", screen);
         Assert.Contains("WithdrawItem/img_Bg/PromptCount/txt_WithdrawCount = 剩余1次", screen);
+        Assert.Contains("WithdrawItem/img_Bg/txt_Money = 0.3元", screen);
         Assert.Contains("WithdrawItem[1]/img_Bg/txt_Money = 1元", screen);
         Assert.Contains("WithdrawItem[3]/img_Bg/PromptCount/txt_WithdrawCount = 不限制次数", screen);
 
@@ -68,7 +69,7 @@ public class WithdrawTests
 
         string item = "WithdrawalsRecordPanel/Mask/Bg/Scroll View/Viewport/Content/Content/Scroll View/Viewport/tran_Content/WithdrawalsRecordItem/";
         Assert.Contains(item + "txt_prompt = 提现成功", screen);
-        Assert.Matches(item.Replace("/", "\\/") + @"txt_money = ￥-0\.(3|29999998)元", screen);
+        Assert.Contains(item + "txt_money = ￥-0.3元", screen);
         Assert.Contains(item + "txt_Time = " + MainEntry.ServerModule.WithdrawRedServer.WithDrawRecordDatas[0].created_at, screen);
         Assert.DoesNotContain("暂无提现记录", screen);
     }

@@ -166,10 +166,10 @@ public class GameConsoleArray : Framework.MonoBase
                 //坏机
                 GamingDamage gamingDamage = gameConsole.GetComponentInChildren<GamingDamage>();
                 gamingDamage.GamingIndex = index;
-                gamingDamage.InitState();
                 gamingDamageDic.Add(index, gamingDamage);
 
             }
+            gamingDamageDic[index].InitState();
 
 
         }
@@ -184,6 +184,8 @@ public class GameConsoleArray : Framework.MonoBase
             totalAmoun.Item1 += gameConsoleArray[i].GetCoin().Item1;
             totalAmoun.Item2 += gameConsoleArray[i].GetCoin().Item2;
         }
+        if (SystemManager.CustomerSystem.Videoletprofitdouble())
+            totalAmoun.Item1 *= 2;
 
         return totalAmoun;
     }

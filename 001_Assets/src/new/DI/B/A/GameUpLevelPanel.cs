@@ -108,6 +108,7 @@ public class GameUpLevelPanel : UIBase
         var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == 2);
         dwc.GameLevel = 2;
         SystemManager.ArchiveSystem.SaveDWCDecorationStorageArchive();
+        SystemManager.GamingRoomSystem.SetGameInfo(gameName);
         GameEntry.EventModule.Dispatch("UpdateDWCGameUI");
 
         SystemManager.UITipsSystem.RedAnim(dwcTarget.sell_money, (Vector2)btn_Buy

@@ -70,7 +70,7 @@ public class DailyTaskItem : UIBase
             var taskArhive = SystemManager.TaskSystem.info.dailyTaskInfos.Find(t => t.TaskId == taskIndex);
             if (taskArhive != null)
             {
-                txt_RedCount.text = taskData.Reward_value*0.0001f + "元";
+                txt_RedCount.text = (taskData.Reward_value*0.0001f).ToString("G7") + "元";
                 txt_TaskData.text = taskData.Info;
 
                 if (taskArhive.TaskSchedule >= taskData.Condition_value)
@@ -126,8 +126,15 @@ public class DailyTaskItem : UIBase
                 });
                 break;
             case 4:
+                int coint = SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount;
+                if (coint <= 0)
+                {
+                    SystemManager.UITipsSystem.ShowTips("充值金额不足", true);
+                    break;
+                }
                 ShowPanel<RechargeRewardsPanel>(item =>
                 {
+                    (item as RechargeRewardsPanel).SetCoin(coint);
                     HidePanel<TaskPanel>();
                 });
                 break;

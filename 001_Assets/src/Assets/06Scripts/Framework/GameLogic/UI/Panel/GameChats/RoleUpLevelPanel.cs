@@ -80,8 +80,8 @@ public class RoleUpLevelPanel : UIBase
                 txt_Name.text = _item.Chinese_name;
                 txt_description.text = _item.Chinese_desp;
                 txt_money.text = _item.UpLevelMoney[_roleData.RoleLevel].ToString();
-                txt_PromptCount.text = string.Format("提升收银速度<color=#14B031>{0}%</color>", _item.RoleBuff[_roleData.RoleLevel]);
-                txt_incomeCount.text = _item.UpLevelRedPack[_roleData.RoleLevel].ToString();
+                txt_PromptCount.text = string.Format("提升收银速度<color=#14B031>{0}%</color>", _item.RoleBuff[_roleData.RoleLevel - 1]);
+                txt_incomeCount.text = _item.UpLevelRedPack[_roleData.RoleLevel - 1].ToString();
 
                 txt_nextIncomeCount.text = _item.UpLevelRedPack[_roleData.RoleLevel].ToString();
                 txt_nextPromptCount.text = string.Format("提升收银速度<color=#14B031>{0}%</color>", _item.RoleBuff[_roleData.RoleLevel]);
