@@ -61,7 +61,7 @@ public class LevelRedPackItem : UIBase
 		}
 		txt_Prompt.text = $"接待{levelRedPackData.Man_in}名客人可领取";
 		float num = (float)levelRedPackData.Reward * 0.0001f;
-		txt_RedCount.text = num.ToString("G7") + "元";
+		txt_RedCount.text = num.ToString("G6") + "元";
 		img_SilderBar.fillAmount = (float)SystemManager.LevelRedPackSystem.levelRedPackInfo.ItemCount / (float)levelRedPackData.Man_in;
 		if (SystemManager.LevelRedPackSystem.levelRedPackInfo.ItemCount >= levelRedPackData.Man_in)
 		{

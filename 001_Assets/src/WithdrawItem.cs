@@ -31,7 +31,7 @@ public class WithdrawItem : UIBase
 	public void Init(int _money)
 	{
 		money = _money;
-		txt_Money.text = (_money * 0.01f).ToString("G7") + "元";
+		txt_Money.text = (_money * 0.01f).ToString("G6") + "元";
 	}
 
 	public void UpdateUI()

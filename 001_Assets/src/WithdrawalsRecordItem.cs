@@ -29,7 +29,7 @@ public class WithdrawalsRecordItem : UIBase
 	{
 		WithDrawRecordData withDrawRecordData = MainEntry.ServerModule.WithdrawRedServer.WithDrawRecordDatas[id];
 		txt_prompt.text = withDrawRecordData.msg;
-		txt_money.text = $"￥-{withDrawRecordData.money * 0.01f:G7}元";
+		txt_money.text = $"￥-{withDrawRecordData.money * 0.01f:G6}元";
 		txt_Time.text = withDrawRecordData.created_at;
 	}
 }

@@ -81,6 +81,7 @@ public class TaskRewardTests
         string screen = game.Do("click " + Hud + "btn_DayTask", "wait 1", "screen");
         Assert.Matches(@"DailyTaskItem\[1\]/Bg/imgBarBg/txt_Count = [1-9]/20", screen);
         Assert.Contains("DailyTaskItem[2]/Bg/imgBarBg/txt_Count = 2/2", screen);
+        Assert.Contains("DailyTaskItem/Bg/RedPackImg/txt_RedCount = 0.1元", screen);
         Assert.Contains($"DailyTaskItem[3]/Bg/imgBarBg/txt_Count = {recharge}/200", screen);
         Assert.Contains("DailyTaskItem[4]/Bg/imgBarBg/txt_Count = 1/1", screen);
         Assert.True(Dot("btn_DayTask/tran_DayTaskRed"));

@@ -55,7 +55,7 @@ public class AchitvementTaskItem : UIBase
             {
                 if (taskInfo.receiveIndex < dataList.Count)
                 {
-                    txt_RedCount.text = (dataList[taskInfo.receiveIndex].reward_value * 0.0001f).ToString("G7") + "元";
+                    txt_RedCount.text = (dataList[taskInfo.receiveIndex].reward_value * 0.0001f).ToString("G6") + "元";
                     txt_TaskData.text = dataList[taskInfo.receiveIndex].info;
                     if (taskInfo.TaskSchedule >= dataList[taskInfo.receiveIndex].task_Value)
                     {

@@ -65,7 +65,7 @@ public class DailyClockInItem : UIBase
             var signItem = SignConfig.SignDic[curItemIndex];
             txt_SilderTxt.text = clockInInfo.GrandTotalCount + "/" + signItem.DaySign;
             txt_Prompt.text = string.Format("打卡满{0}天可领", signItem.DaySign);
-            txt_Reward.text = (signItem.Reward *0.0001f).ToString("G7") + "元";
+            txt_Reward.text = (signItem.Reward *0.0001f).ToString("G6") + "元";
             img_SilderBar.fillAmount = (float)clockInInfo.GrandTotalCount / signItem.DaySign;
 
             if (curItemIndex < clockInInfo.DailyCloxkIndex)

@@ -70,7 +70,7 @@ public class DailyTaskItem : UIBase
             var taskArhive = SystemManager.TaskSystem.info.dailyTaskInfos.Find(t => t.TaskId == taskIndex);
             if (taskArhive != null)
             {
-                txt_RedCount.text = (taskData.Reward_value*0.0001f).ToString("G7") + "元";
+                txt_RedCount.text = (taskData.Reward_value*0.0001f).ToString("G6") + "元";
                 txt_TaskData.text = taskData.Info;
 
                 if (taskArhive.TaskSchedule >= taskData.Condition_value)
