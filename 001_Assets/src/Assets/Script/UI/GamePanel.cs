@@ -193,7 +193,7 @@ public class GamePanel : UIBase
         OnClick(btn_AutoSolicit, showAutoSolicit);
         OnClick(btn_AutoServing, showAutoServing);
         OnClick(btn_DailyClockIn, showDailyClockIn);
-        OnClick(btn_RechargeAmount, OnRechargeAmountClick);
+        OnClick(btn_RechargeAmount, () => OnRechargeAmountClick());
         OnClick(btn_TaskGroup, OnTaskGroupClick);
         OnClick(btn_Withdraw, ShowWithdrawPanel);
         customerSystem = SystemManager.CustomerSystem;
@@ -379,7 +379,7 @@ public class GamePanel : UIBase
     {
         base.ShowPanel<AutomaticServicePanel>();
     }
-    private void OnRechargeAmountClick()
+    public void OnRechargeAmountClick(Action shown = null)
     {
         int coint = dwcManagerSystem.DWCManagerStorage.CurRechargeAmount;
         if (coint <= 0)
@@ -390,6 +390,7 @@ public class GamePanel : UIBase
         base.ShowPanel<RechargeRewardsPanel>(panel =>
         {
             (panel as RechargeRewardsPanel).SetCoin(coint);
+            shown?.Invoke();
         });
     }
     private void OnTaskGroupClick()

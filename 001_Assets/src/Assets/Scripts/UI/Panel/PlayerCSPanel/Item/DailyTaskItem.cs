@@ -126,15 +126,8 @@ public class DailyTaskItem : UIBase
                 });
                 break;
             case 4:
-                int coint = SystemManager.DWCManagerSystem.DWCManagerStorage.CurRechargeAmount;
-                if (coint <= 0)
+                GameEntry.UIModule.GetPanel<GamePanel>().OnRechargeAmountClick(() =>
                 {
-                    SystemManager.UITipsSystem.ShowTips("充值金额不足", true);
-                    break;
-                }
-                ShowPanel<RechargeRewardsPanel>(item =>
-                {
-                    (item as RechargeRewardsPanel).SetCoin(coint);
                     HidePanel<TaskPanel>();
                 });
                 break;
