@@ -114,7 +114,7 @@ public abstract class UIBase : PanelBase
             anim.enabled = false;
 
         }
-        if (uiData == null)
+        if (anim == null || uiData == null)
         {
             return;
         }

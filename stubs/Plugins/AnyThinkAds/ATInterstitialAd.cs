@@ -41,6 +41,11 @@ namespace AnyThinkAds.Api
             return ATNetwork.Instance.IsReady(placementId);
         }
 
+        public string checkAdStatus(string placementId)
+        {
+            return ATNetwork.Instance.Status(placementId);
+        }
+
         public void showInterstitialAd(string placementId)
         {
             ATNetwork network = ATNetwork.Instance;

@@ -2,6 +2,7 @@
 // each fill carries a simulated eCPM, and shows play their callbacks out over the following frames.
 using System;
 using System.Collections.Generic;
+using AnyThinkAds.ThirdParty.MiniJSON;
 using UnityEngine;
 
 namespace AnyThinkAds.Api
@@ -70,6 +71,16 @@ namespace AnyThinkAds.Api
         internal bool IsReady(string placementId)
         {
             return ready.ContainsKey(placementId);
+        }
+
+        /// <summary>The JSON that checkAdStatus answers: whether the placement is loading and whether it is ready.</summary>
+        internal string Status(string placementId)
+        {
+            return Json.Serialize(new Dictionary<string, object>
+            {
+                { "isLoading", IsLoading(placementId) },
+                { "isReady", IsReady(placementId) }
+            });
         }
 
         /// <summary>

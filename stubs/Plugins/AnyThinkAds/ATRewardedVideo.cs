@@ -1,7 +1,6 @@
 // Stands in for AnyThink's rewarded video API (AnyThinkAds.Api.ATRewardedVideo): a filled video plays for a few seconds
-// of game time, then rewards and closes; showing one that has not filled fails. checkAdStatus answers for any placement.
+// of game time, then rewards and closes; showing one that has not filled fails.
 using System.Collections.Generic;
-using AnyThinkAds.ThirdParty.MiniJSON;
 using UnityEngine;
 
 namespace AnyThinkAds.Api
@@ -41,11 +40,7 @@ namespace AnyThinkAds.Api
 
         public string checkAdStatus(string placementId)
         {
-            return Json.Serialize(new Dictionary<string, object>
-            {
-                { "isLoading", ATNetwork.Instance.IsLoading(placementId) },
-                { "isReady", ATNetwork.Instance.IsReady(placementId) }
-            });
+            return ATNetwork.Instance.Status(placementId);
         }
 
         public void showAd(string placementId)

@@ -9,6 +9,7 @@ public class BubbleItem : UIBase
     private Text txt_Content;
     private Transform targetTran;
     private float bubbleTime;
+    private int timeIndex;
     #endregion
     #region 函数
     public override string UIName { get => "BubbleItem"; }
@@ -28,6 +29,7 @@ public class BubbleItem : UIBase
     {
         base.OnDisable();
         targetTran = null;
+        GameEntry.TimeModule.DeleteTimeTask(timeIndex);
     }
     public override void Show()
     {
@@ -51,7 +53,7 @@ public class BubbleItem : UIBase
         txt_Content.text = bubble;
         Vector3 tmpPos = Camera.main.WorldToScreenPoint(targetTran.position);
         this.transform.position = tmpPos;
-        GameEntry.TimeModule
+        timeIndex = GameEntry.TimeModule
             .AddTimeTask((ev) =>
             {
                 HideItem(this);

@@ -434,7 +434,7 @@ public class GamePanel : UIBase
             {
                 Framework.GameEntry.TimeModule.DeleteTimeTask(timeTaskID);
             }
-            Framework.GameEntry.TimeModule.AddTimeTask((tmp) =>
+            timeTaskID = Framework.GameEntry.TimeModule.AddTimeTask((tmp) =>
             {
                 timeTaskID = tmp;
                 tran_RedPackStorageBg.DOScale(new Vector3(0f, 0f, 0f), 0.5f).OnComplete(() =>

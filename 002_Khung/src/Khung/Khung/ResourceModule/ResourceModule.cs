@@ -200,9 +200,9 @@ namespace Framework
         public Dictionary<string, Sprite> GetPathAssetSpriteDic(string path)
         {
             Dictionary<string, Sprite> dic = new Dictionary<string, Sprite>();
-            if (assetObj == null)
+            if (assetSpriteObj == null)
             {
-                GameLog.LogError("请先调用GameEntry.ResourceModule.SetAsset方法");
+                GameLog.LogError("请先调用GameEntry.ResourceModule.SetAssetSpriteFun方法");
                 return dic;
             }
             if (Directory.Exists(path))
@@ -213,9 +213,10 @@ namespace Framework
                 {
                     if (files[i].Name.EndsWith(".meta")) continue;
                     string fullName = files[i].FullName;
-                    fullName = fullName.Remove(0, fullName.LastIndexOf("Assets"));
+                    fullName = Path.Combine(path, Path.GetRelativePath(path, fullName));
                     fullName = fullName.Replace('\\', '/');
                     Sprite asset = assetSpriteObj(fullName);
+                    if (asset == null) continue;
                     string name = asset.name;
                     if(dic.ContainsKey(name))
                     {
@@ -247,8 +248,9 @@ namespace Framework
                 {
                     if (files[i].Name.EndsWith(".meta")) continue;
                     string fullName = files[i].FullName;
-                    fullName = fullName.Remove(0, fullName.LastIndexOf("Assets")).Replace('\\', '/');
+                    fullName = Path.Combine(path, Path.GetRelativePath(path, fullName)).Replace('\\', '/');
                     T asset = assetObj(fullName) as T;
+                    if (asset == null) continue;
                     if (dic.ContainsKey(asset.name))
                     {
                         GameLog.Log("资源有重复=" + asset.name);

@@ -33,7 +33,7 @@ public class RedPackPanel : UIBase
     {
         base.Show();
         btn_Close.gameObject.SetActive(false);
-        GameEntry.TimeModule.AddTimeTask(time =>
+        timeIndex = GameEntry.TimeModule.AddTimeTask(time =>
         {
             timeIndex = time;
             btn_Close.gameObject.SetActive(true);

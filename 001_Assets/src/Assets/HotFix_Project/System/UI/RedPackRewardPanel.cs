@@ -40,7 +40,7 @@ public class RedPackRewardPanel : UIBase
     {
         base.Show();
         btn_Close.gameObject.SetActive(false);
-        GameEntry.TimeModule.AddTimeTask(time =>
+        timeIndex = GameEntry.TimeModule.AddTimeTask(time =>
         {
             timeIndex = time;
             btn_Close.gameObject.SetActive(true);

@@ -9,6 +9,7 @@ public class RedPackStoragePanel : UIBase
     
     //红包容量计时器
     private float time = 5000;
+    private int timeIndex;
 
     public override string UIName => "RedPackStoragePanel";
     public override void InitComponent()
@@ -20,9 +21,10 @@ public class RedPackStoragePanel : UIBase
     public override void Show()
     {
         base.Show();
+        GameEntry.TimeModule.DeleteTimeTask(timeIndex);
         if (!SystemManager.PiggyBankSystem.IsNowPiggyBank()) //当存钱罐中不是今日红包时 定时隐藏
         {
-            GameEntry.TimeModule.AddTimeTask(tmp =>
+            timeIndex = GameEntry.TimeModule.AddTimeTask(tmp =>
             {
                 HideItem(this);
             },time);

@@ -146,7 +146,7 @@ public class AdInterstitial : IAd
     /// <returns></returns>
     public bool IsLoading()
     {
-        string str = ATRewardedVideo.Instance.checkAdStatus(PlacementId);
+        string str = ATInterstitialAd.Instance.checkAdStatus(PlacementId);
         if (str == "")
             return false;
         else

@@ -109,6 +109,12 @@ public class TaskPanel : UIBase
         GameEntry.EventModule.AddListener<int, int>("MysteryManTime", UpdateSpecialTaskEvent);
     }
 
+    public override void OnDisable()
+    {
+        base.OnDisable();
+        GameEntry.EventModule.RemoveListener<int, int>("MysteryManTime", UpdateSpecialTaskEvent);
+    }
+
     public override void Hide()
     {
         base.Hide();
