@@ -1,17 +1,29 @@
+using System.Globalization;
 using Framework;
 using Xunit;
 
 public class GameDataTests
 {
+    /// <summary>Starts the game, its tables loaded afresh, on a phone set to the given culture.</summary>
+    static Game StartIn(string culture)
+    {
+        CultureInfo current = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        GameUpgradeConfig.GameUpgradeDic.Clear();
+        try { return new Game(); }
+        finally { CultureInfo.CurrentCulture = current; }
+    }
+
     [Fact]
     public void Start_loads_the_tables_into_the_catalogue_and_gives_the_first_run_defaults()
     {
-        using Game game = new Game();
+        using Game game = StartIn("de-DE");
 
         Assert.Contains("显示登录按钮，初始化资源", game.Log);
         Assert.DoesNotContain("Exception", game.Log);
         DWCManagerInfo info = SystemManager.DWCManagerSystem.DWCManagerInfo;
         Assert.Equal(6, info.dwcGameItems.Count);
+        Assert.Equal(0.9f, info.dwcGameItems["抓娃娃"][0].game_weight);
         Assert.Equal(4, info.dWCPersonnels.Count);
         for (int i = 1; i <= 6; i++) Assert.True(info.dWCDecorations.ContainsKey(i + "号街机"));
         Assert.Equal(500, SystemManager.BaseSystem.GetCoin());

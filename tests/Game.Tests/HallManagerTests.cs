@@ -100,7 +100,7 @@ public class HallManagerTests
         Assert.Equal(1, SystemManager.ArchiveSystem.GetGuideTaskListInfo.InfoList.Find(t => t.TaskType == 2).TaskSchedule);
         Assert.Equal(1, SystemManager.TaskSystem.info.achievementTaskInfos.Find(a => a.TaskType == 3).TaskSchedule);
         string screen = game.Do("wait 3", "screen");
-        Assert.Equal(5, SystemManager.BaseSystem.GetRed());
+        Assert.Equal(100, SystemManager.BaseSystem.GetRed());
         Assert.DoesNotContain("== BuyGamePanel", screen);
         Assert.Contains(GameAt(2) + "/tran_BuyImg/txt_Gold = 600", screen);
     }
@@ -116,7 +116,7 @@ public class HallManagerTests
         game.Do("click GameUpLevelPanel/tran_Bg/Bg/btn_Buy", "wait 3");
 
         Assert.Equal(200, Coins);
-        Assert.Equal(8, SystemManager.BaseSystem.GetRed());
+        Assert.Equal(100, SystemManager.BaseSystem.GetRed());
         Assert.Equal(2, Save.DwcGameSaveDataList.Find(g => g.GameName == "推币机").GameLevel);
         Assert.Equal(20, SystemManager.GamingRoomSystem.GameInfoList.Find(g => g.GameName == "推币机").DWCGameItem.sell_price);
         Assert.True(Shown<GameItem>("推币机", "btn_BgBtn/tran_BuyOk"));

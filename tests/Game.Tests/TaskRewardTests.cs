@@ -154,7 +154,18 @@ public class TaskRewardTests
         Assert.False(Dot("btn_LevelRedPack/tran_LevelRed"));
         game.Restart();
         game.Do("wait 6");
-        Assert.Equal(2, SystemManager.LevelRedPackSystem.levelRedPackInfo.levelRedPackInfos[0].ItemState);
+        LevelRedPackInfoList saved = SystemManager.LevelRedPackSystem.levelRedPackInfo;
+        Assert.Equal(2, saved.levelRedPackInfos[0].ItemState);
+
+        // a save from when the table held level 1 alone, 14 guests in: the next guest makes level 2 claimable
+        saved.levelRedPackInfos.RemoveRange(1, saved.levelRedPackInfos.Count - 1);
+        saved.ItemCount = 14;
+        SystemManager.LevelRedPackSystem.SaveLevelRedPack();
+        game.Restart();
+        game.Do("wait 6", "click GameScenes/GameConsoleArray/1号街机/GamingDamage", "wait 1", "click RepairPanel/tran_Bg/Bg/btn_Repair", "wait 30");
+        saved = SystemManager.LevelRedPackSystem.levelRedPackInfo;
+        Assert.Equal(1, saved.levelRedPackInfos.Find(l => l.level == 2).ItemState);
+        Assert.Equal(2, saved.levelRedPackInfos.Find(l => l.level == 1).ItemState);
     }
 
     [Fact]

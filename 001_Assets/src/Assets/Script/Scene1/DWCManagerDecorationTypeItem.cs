@@ -45,7 +45,7 @@ public class DWCManagerDecorationTypeItem : UIBase
             ShowItem<DecorationItem>(tran_Content, item =>
             {
                 var tmpItem = item as DecorationItem;
-                tmpItem.init(infoList[i], tmpIndex);
+                tmpItem.init(infoList[tmpIndex], tmpIndex);
                 if (AllDecortionItem == null)
                 {
                     AllDecortionItem = new List<DecorationItem>();

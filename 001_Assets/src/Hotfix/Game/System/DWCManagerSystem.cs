@@ -287,6 +287,7 @@ namespace Framework
                         gameItemSaveData.IsUnlock = true;
                     }
                     dWCManagerStorage.DwcGameSaveDataList.Add(gameItemSaveData);
+                    gameIndex++;
                 }
             }
             if (dWCManagerStorage.DwcRoleSaveDataList.Count <= 0)

@@ -73,10 +73,11 @@ namespace Framework
 
         private void InitSaveData()
         {
-            if (levelRedPackInfo.levelRedPackInfos.Count == 0)
+            if (levelRedPackInfo.levelRedPackInfos.Count < levelRedPackDatas.Count)
             {
                 for (int i = 0; i < levelRedPackDatas.Count; i++)
                 {
+                    if (levelRedPackInfo.levelRedPackInfos.Exists(t => t.level == levelRedPackDatas[i].Level)) continue;
                     LevelRedPackInfo data = new LevelRedPackInfo();
                     data.level = levelRedPackDatas[i].Level;
                     data.ItemState = 3;

@@ -353,6 +353,7 @@ public class GamingRoomSystem : SystemBase
             if (gameInfo != null)
             {
                 gameInfo.DWCGameItem = dwcGameItem;
+                gameWeight[GameInfoList.IndexOf(gameInfo)] = dwcGameItem.game_weight;
             }
             else//更新游戏的信息
             {

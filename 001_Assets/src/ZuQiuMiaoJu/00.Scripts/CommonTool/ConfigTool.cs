@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class ConfigTool
@@ -18,7 +19,7 @@ public class ConfigTool
         {
             return 0;
         }
-        return float.Parse(str);
+        return float.Parse(str, CultureInfo.InvariantCulture);
     }
 
     public static string ToString(string str)

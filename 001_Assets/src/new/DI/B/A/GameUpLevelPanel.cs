@@ -80,7 +80,7 @@ public class GameUpLevelPanel : UIBase
     }
     private void OnClickUse()
     {
-        var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == 2);
+        var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == dwc.GameLevel + 1);
         IsShowMoneyAddPanel(dwcTarget.need_money, BuyOk);
     }
     public void ShowPanelUI()
@@ -105,13 +105,13 @@ public class GameUpLevelPanel : UIBase
 
     private void BuyOk()
     {
-        var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == 2);
-        dwc.GameLevel = 2;
+        var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == dwc.GameLevel + 1);
+        dwc.GameLevel = dwcTarget.level;
         SystemManager.ArchiveSystem.SaveDWCDecorationStorageArchive();
         SystemManager.GamingRoomSystem.SetGameInfo(gameName);
         GameEntry.EventModule.Dispatch("UpdateDWCGameUI");
 
-        SystemManager.UITipsSystem.RedAnim(dwcTarget.sell_money, (Vector2)btn_Buy
+        SystemManager.UITipsSystem.RedAnim(dwcTarget.give_money, (Vector2)btn_Buy
           .transform.position, null, true, 10);
         ClosePanel();
     }

@@ -98,7 +98,7 @@ public class BuyGamePanel : UIBase
         SystemManager.GuideTaskSystem.UpdateDWCManagerData(GuideTaskEnum.Buy_Game, info.food_id, dwc.GameLevel);
         SystemManager.TaskSystem.UpdateArchivementData(3, IsEndless: 1);
 
-        SystemManager.UITipsSystem.RedAnim(info.sell_money, btn_Buy.transform.position, isMask: true);
+        SystemManager.UITipsSystem.RedAnim(info.give_money, btn_Buy.transform.position, isMask: true);
         ClosePanel();
     }
     void InitUI()

@@ -121,7 +121,7 @@ public class CoinVesselPanel : UIBase
     /// <param name="callback"></param>
     private void Anim(int curCoinCount,bool isMoney, Transform parent, Vector2 pos, Action callback, int count = 10)
     {
-        if (curCoinCount > count)
+        if (curCoinCount >= count)
         {
             callback?.Invoke();
             tran_Mask.gameObject.SetActive(false);
@@ -158,7 +158,7 @@ public class CoinVesselPanel : UIBase
         Vector2 midPoint = dir * mag + (Vector2)enter;
         int flag = Random.Range(0, 2);
         flag = flag == 0 ? -1 : 1;
-        Vector2 nor = new Vector2(flag * midPoint.y / midPoint.x, -flag);
+        Vector2 nor = new Vector2(-flag * dir.y, flag * dir.x);
         nor = nor.normalized;
         nor *= mag;
         return midPoint + nor;

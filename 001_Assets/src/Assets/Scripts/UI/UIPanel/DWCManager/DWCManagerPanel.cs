@@ -165,7 +165,7 @@ public class DWCManagerPanel : UIBase
     }
     void ShowGameTitleRedEvent()
     {
-        if (itemList != null)
+        if (itemList[1] != null)
         {
             DWCManagerGameItem data = itemList[1] as DWCManagerGameItem;
             tran_game.gameObject.SetActive(data.IsShowRedState());
@@ -173,7 +173,7 @@ public class DWCManagerPanel : UIBase
     }
     void ShowPersonelRedEvent()
     {
-        if (itemList != null)
+        if (itemList[2] != null)
         {
             DWCManagerPersonelItem data = itemList[2] as DWCManagerPersonelItem;
             tran_personel.gameObject.SetActive(data.IsShowRedState());

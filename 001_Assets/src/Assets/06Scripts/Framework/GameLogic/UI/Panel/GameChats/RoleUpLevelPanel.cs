@@ -68,13 +68,13 @@ public class RoleUpLevelPanel : UIBase
     {
         DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == userName);
         DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == userName);
-        GameEntry.ResourceModule.GetABAsset<Sprite>(ResourcesEnum.RoleSprite, "icon_" + _item.Picture_name, sprite =>
-        {
-            img_Icon.sprite = sprite;
-        });
 
         if (_roleData != null && _item != null)
         {
+            GameEntry.ResourceModule.GetABAsset<Sprite>(ResourcesEnum.RoleSprite, "icon_" + _item.Picture_name, sprite =>
+            {
+                img_Icon.sprite = sprite;
+            });
             if (_roleData.RoleLevel < _item.UpLevelMoney.Count)
             {
                 txt_Name.text = _item.Chinese_name;
