@@ -26,7 +26,7 @@ namespace UnityEngine.Networking
 
     /// <summary>Sends for real and synchronously: the operation SendWebRequest returns is already done.
     /// Engine.ServerBaseAddress replaces scheme, host and port of the URL; unset, the connection fails.</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -49,6 +49,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, "POST") { form = formData };
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        /// <summary>As Unity's: the download handler goes with the request.</summary>
+        public void Dispose() => downloadHandler = null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

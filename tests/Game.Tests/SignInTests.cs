@@ -98,6 +98,15 @@ public class SignInTests
     }
 
     [Fact]
+    public void Without_the_server_the_login_button_shows_and_comes_back_after_a_failed_sign_in()
+    {
+        using Game game = new Game(withServer: false);
+
+        Assert.Contains("button " + Login, game.Do("screen"));
+        Assert.Contains("button " + Login, game.Do("click " + Login, "wait 1", "screen"));
+    }
+
+    [Fact]
     public void A_token_the_server_does_not_know_is_dropped_and_the_login_button_comes_back()
     {
         using Game game = new Game();

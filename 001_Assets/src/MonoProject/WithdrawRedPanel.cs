@@ -171,7 +171,7 @@ public class WithdrawRedPanel : UIBase
                 state = true;
                 return;
             }
-            if (withdrawRedServer.WXOrdinaryPaymentData.payStatus == 1)
+            if (state && withdrawRedServer.WXOrdinaryPaymentData.payStatus == 1)
             {
                 SystemManager.BaseSystem.ChangeRed(withdrawRedItemInfo.money * -100);
                 float itemcoin = (withdrawRedItemInfo.money * 0.01f);

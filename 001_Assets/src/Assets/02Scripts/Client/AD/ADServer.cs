@@ -37,7 +37,7 @@ public class ADServer : ServerBase
         WWWForm form = new WWWForm();
         form.AddField("type", 1);
 
-        UnityWebRequest www = UnityWebRequest.Post(ExpressRewardAdUrl ,form);
+        using UnityWebRequest www = UnityWebRequest.Post(ExpressRewardAdUrl ,form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
         yield return www.SendWebRequest();
@@ -98,7 +98,7 @@ public class ADServer : ServerBase
         
         form.AddField("data", data);
 
-        UnityWebRequest www = UnityWebRequest.Post(RewardVideoPlayEndsUrl, form);
+        using UnityWebRequest www = UnityWebRequest.Post(RewardVideoPlayEndsUrl, form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
         yield return www.SendWebRequest();
@@ -146,7 +146,7 @@ public class ADServer : ServerBase
 
         GameLog.Log("广告播放完毕Code:" + rewardData.code);
         
-        UnityWebRequest www = UnityWebRequest.Post(CheckADUrl ,form);
+        using UnityWebRequest www = UnityWebRequest.Post(CheckADUrl ,form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
         yield return www.SendWebRequest();
@@ -219,7 +219,7 @@ public class ADServer : ServerBase
         WWWForm form = new WWWForm();
         form.AddField("user_channel", ServerModule.CurChannel);
         Debug.Log($"当前渠道{ServerModule.CurChannel}");
-        UnityWebRequest www = UnityWebRequest.Post(GetChannelAdvertUrl ,form);
+        using UnityWebRequest www = UnityWebRequest.Post(GetChannelAdvertUrl ,form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
         yield return www.SendWebRequest();
 

@@ -32,7 +32,7 @@ public class BeforeLoginServer : ServerBase
         Debug.Log($"platform{platform}");
         form.AddField("platform", platform);
 
-        UnityWebRequest www = UnityWebRequest.Post(CheckVersionUrl, form);
+        using UnityWebRequest www = UnityWebRequest.Post(CheckVersionUrl, form);
         yield return www.SendWebRequest();
 
         ServerData sendData = new ServerData();
@@ -81,7 +81,7 @@ public class BeforeLoginServer : ServerBase
     
     private IEnumerator CallCloudConfigBack(Action<ServerData> requestDataCallback)
     {
-        UnityWebRequest www = UnityWebRequest.Get(CloudConfigURL + "?t=" + TimeTool.GetNowDayTimeInt());
+        using UnityWebRequest www = UnityWebRequest.Get(CloudConfigURL + "?t=" + TimeTool.GetNowDayTimeInt());
 
         yield return www.SendWebRequest();
         ServerData sendData = new ServerData();

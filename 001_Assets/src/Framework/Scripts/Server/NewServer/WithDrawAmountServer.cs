@@ -132,7 +132,7 @@ public class WithdrawRedServer : ServerBase
         form.AddField("cash_id", cash_id);
         form.AddField("amount", amount);
 
-        UnityWebRequest www = UnityWebRequest.Post(WithDrawUrl, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WithDrawUrl, form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
         yield return www.SendWebRequest();
@@ -186,7 +186,7 @@ public class WithdrawRedServer : ServerBase
     IEnumerator CallPostGetRecorrd(Action<ServerData> requestDataCallback)
     {
         WWWForm form = new WWWForm();
-        UnityWebRequest www = UnityWebRequest.Post(WithDrawRecordUrl, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WithDrawRecordUrl, form);
 
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
         yield return www.SendWebRequest();
@@ -239,7 +239,7 @@ public class WithdrawRedServer : ServerBase
     {
         WWWForm form = new WWWForm();
 
-        UnityWebRequest www = UnityWebRequest.Post(WithdrawalAmountListURL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WithdrawalAmountListURL, form);
 
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
@@ -316,7 +316,7 @@ public class WithdrawRedServer : ServerBase
 
         form.AddField("order_id", order_id);
 
-        UnityWebRequest www = UnityWebRequest.Post(WXOrderInquiryUrl, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WXOrderInquiryUrl, form);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
         yield return www.SendWebRequest();

@@ -102,6 +102,7 @@ public class MainPanel : UIBase
                 if (versionData.GameVersion == null || versionData.PushVersion == null || versionData.PushVersion.Count <= 0)
                 {
                     GameLog.Log("获取版本配置信息错误,请联系客服");
+                    callback(false);
                     return;
                 }
                 int serverVersionCode = 0;
@@ -162,6 +163,7 @@ public class MainPanel : UIBase
                 {
                     GameLog.Log("无法连接服务器,请检查您的网络连接.");
                 }
+                callback(false);
             }
 
         });
@@ -290,6 +292,10 @@ public class MainPanel : UIBase
             //通过公众号授权微信登录后，循环获取登录状态（RequestWXLoginState）
             GameEntry.MonoBehaviour.StartCoroutine(StartInquireWXLoginState());
         }
+        else
+        {
+            ShowLoginBtn(true);
+        }
 
 
     }
@@ -337,7 +343,7 @@ public class MainPanel : UIBase
 
             yield return new WaitForSeconds(2);
         }
-        if (index >= 10)
+        if (state)
         {
             ShowLoginBtn(true);
         }

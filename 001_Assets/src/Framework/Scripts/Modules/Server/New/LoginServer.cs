@@ -85,7 +85,7 @@ public class LoginServer : ServerBase
         form.AddField("device_no", _device_no);
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        UnityWebRequest www = UnityWebRequest.Post(WXLoginURL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WXLoginURL, form);
         yield return www.SendWebRequest();
 
         var backData = new ServerData();
@@ -192,13 +192,13 @@ public class LoginServer : ServerBase
         form.AddField("appid", appid);
         form.AddField("domain", _domain);
 
-        string uri = "http://login.example/code2token.php";
+        string uri = "https://login.example/code2token.php";
         if (ClientID == 2)
         {
-            uri = "http://login.example/go/getUserInfo";
+            uri = "https://login.example/go/getUserInfo";
         }
 
-        UnityWebRequest www = UnityWebRequest.Post(uri, form);
+        using UnityWebRequest www = UnityWebRequest.Post(uri, form);
 
         Debug.Log("000000000");
 
@@ -248,12 +248,12 @@ public class LoginServer : ServerBase
         WWWForm form = new WWWForm();
 
         form.AddField("token", ServerModule.Token);
-        string uri = "http://login.example/tokenStatus.php";
+        string uri = "https://login.example/tokenStatus.php";
         if (ClientID == 2)
         {
-            uri = "http://login.example/go/getUserStatus";
+            uri = "https://login.example/go/getUserStatus";
         }
-        UnityWebRequest www = UnityWebRequest.Post(uri, form);
+        using UnityWebRequest www = UnityWebRequest.Post(uri, form);
 
         yield return www.SendWebRequest();
 
@@ -320,7 +320,7 @@ public class LoginServer : ServerBase
         form.AddField("device_no", _device_no);
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        UnityWebRequest www = UnityWebRequest.Post(WXRegisterUrL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WXRegisterUrL, form);
 
         yield return www.SendWebRequest();
 
@@ -383,6 +383,7 @@ public class LoginServer : ServerBase
             }
             else
             {
+                ServerModule.Token = "";
                 if (PlayerPrefs.HasKey("Token"))
                 {
                     PlayerPrefs.DeleteKey("Token");
@@ -393,6 +394,8 @@ public class LoginServer : ServerBase
                 backData.status = false;
 
                 backData.msg = "_token错误";
+
+                requestDataCallback?.Invoke(backData);
 
                 yield break;
             }
@@ -438,7 +441,7 @@ public class LoginServer : ServerBase
         form.AddField("appid", appid);
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        UnityWebRequest www = UnityWebRequest.Post(WXBindURL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(WXBindURL, form);
 
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
 
@@ -543,7 +546,7 @@ public class LoginServer : ServerBase
         form.AddField("device_no", device_no);
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        UnityWebRequest www = UnityWebRequest.Post(AnonymousLoginURL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(AnonymousLoginURL, form);
       
         yield return www.SendWebRequest();
 
@@ -641,7 +644,7 @@ public class LoginServer : ServerBase
         form.AddField("source", _source);
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        UnityWebRequest www = UnityWebRequest.Post(AppleLoginURL, form);
+        using UnityWebRequest www = UnityWebRequest.Post(AppleLoginURL, form);
 
         yield return www.SendWebRequest();
 
@@ -710,6 +713,7 @@ public class LoginServer : ServerBase
                 yield break;
             }
 
+            backData.status = true;
 
             requestDataCallback?.Invoke(backData);
         }
@@ -729,7 +733,7 @@ public class LoginServer : ServerBase
 
         WWWForm form = new WWWForm();
 
-        UnityWebRequest www = UnityWebRequest.Get(UserDataURL);
+        using UnityWebRequest www = UnityWebRequest.Get(UserDataURL);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
         yield return www.SendWebRequest();
 
