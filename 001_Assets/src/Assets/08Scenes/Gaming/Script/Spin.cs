@@ -10,6 +10,6 @@ public class Spin : MonoBase
     public override void OnUpdate()
     {
         base.OnUpdate();
-        transform.Rotate(-Vector3.forward * (speed * Time.deltaTime), speed);
+        transform.Rotate(-Vector3.forward, speed * Time.deltaTime);
     }
 }
