@@ -92,8 +92,7 @@ namespace Framework
         public T GetSystem<T>() where T : class, ISystem, new()
         {
             Type type = typeof(T);
-            var baseSystem = m_SystemsList.FirstOrDefault(a => a.GetType() == type);
-            return baseSystem as T;
+            return m_SystemsList.FirstOrDefault(a => a.GetType() == type) as T;
         }
     }
 }

@@ -44,10 +44,10 @@ namespace Framework
                 }
             }
 
-            foreach (var dic in m_ABResourceDic)
+            foreach (var item in m_ABResourceDic)
             {
                 //执行初始化函数
-                dic.Value.Init();
+                item.Value.Init();
             }
         }
         #endregion
@@ -59,9 +59,9 @@ namespace Framework
         /// <param name="callback"></param>
         public void ABInitResource(Action callback)
         {
-            foreach (var dic in m_ABResourceDic)
+            foreach (var item in m_ABResourceDic)
             {
-                dic.Value.ABInit();
+                item.Value.ABInit();
             }
             if (Application.platform != RuntimePlatform.Android || GameEntry.IsTestAB)
             {
@@ -238,7 +238,7 @@ namespace Framework
             Dictionary<string, T> dic = new Dictionary<string, T>();
             if (assetObj == null)
             {
-                GameLog.LogError("请先调用GameEntry.ResourceModule.SetAsset方法");
+                GameLog.LogError("请先调用GameEntry.ResourceModule.SetAssetFun方法");
                 return dic;
             }
             if (Directory.Exists(path))

@@ -23,10 +23,10 @@ namespace Framework
         public override void Init()
         {
             _uiDic.Clear();
-            GameObject[] particles = Resources.LoadAll<GameObject>("UI");
-            foreach (GameObject particle in particles)
+            GameObject[] prefabs = Resources.LoadAll<GameObject>("UI");
+            foreach (GameObject prefab in prefabs)
             {
-                _uiDic.Add(particle.name, particle);
+                _uiDic.Add(prefab.name, prefab);
             }
         }
 
