@@ -54,7 +54,7 @@ public class AutoSolicitPanel : UIBase
 			{
 				SystemManager.GuideTaskSystem.UpdateDWCManagerData(GuideTaskEnum.AddSpeedGuest, -1, -1);
 				ClosePanel();
-				SystemManager.TaskSystem.UpdateDailyData(3, 1);
+				SystemManager.TaskSystem.UpdateDailyData((int)DayTaskEnum.OneClickCustomers, 1);
 			}, null, 1);
 		}
 	}

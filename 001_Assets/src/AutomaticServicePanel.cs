@@ -45,9 +45,9 @@ public class AutomaticServicePanel : UIBase
 
 	private void UpdateUI()
 	{
-		int item = SystemString.GetSystem("Waitertime").Item1;
+		int waiterTime = SystemString.GetSystem("Waitertime").Item1;
 		CustomerInfo customerInfo = SystemManager.ArchiveSystem.CustomerInfo;
-		txt_Prompt.text = $"{item / 60}分钟内自动收取所有收益";
+		txt_Prompt.text = $"{waiterTime / 60}分钟内自动收取所有收益";
 		txt_UseCount.text = $"今日剩余{customerInfo.Waitermaxvideocount}次";
 	}
 

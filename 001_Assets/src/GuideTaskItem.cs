@@ -105,47 +105,47 @@ public class GuideTaskItem : UIBase
 		GuideTaskInfo guideTaskInfo = taskSystem.guideInfo.InfoList.Find((GuideTaskInfo t) => t.TaskId == taskSystem.guideInfo.TaskId);
 		switch (taskData.Condition_type)
 		{
-		case 1:
+		case (int)GuideTaskEnum.Buy_Adornment:
 			ShowPanel<UseDecorationPanel>(delegate(PanelBase item)
 			{
 				(item as UseDecorationPanel).Init(taskData.Condition_param2, 0, taskData.Chinese_type, taskData.Chinese_name, true);
 				HideItem(this);
 			});
 			break;
-		case 2:
+		case (int)GuideTaskEnum.Buy_Game:
 			ShowPanel<BuyGamePanel>(delegate(PanelBase item)
 			{
 				(item as BuyGamePanel).Init(0, taskData.Chinese_type);
 				HideItem(this);
 			});
 			break;
-		case 3:
+		case (int)GuideTaskEnum.Buy_Waiter:
 			ShowPanel<BuyRolePanel>(delegate(PanelBase item)
 			{
 				(item as BuyRolePanel).Init(taskData.Chinese_type, 0);
 				HideItem(this);
 			});
 			break;
-		case 4:
+		case (int)GuideTaskEnum.Waiter_UpLevel:
 			ShowPanel<RoleUpLevelPanel>(delegate(PanelBase item)
 			{
 				(item as RoleUpLevelPanel).Init(taskData.Chinese_type);
 				HideItem(this);
 			});
 			break;
-		case 5:
+		case (int)GuideTaskEnum.AddSpeedGuest:
 			ShowPanel<AutoSolicitPanel>(delegate(PanelBase item)
 			{
 				HideItem(this);
 			});
 			break;
-		case 6:
+		case (int)GuideTaskEnum.DoubleReward:
 			ShowPanel<IncomeDoublePanel>(delegate(PanelBase item)
 			{
 				HideItem(this);
 			});
 			break;
-		case 7:
+		case (int)GuideTaskEnum.Auto_Service:
 			ShowPanel<AutomaticServicePanel>(delegate(PanelBase item)
 			{
 				HideItem(this);

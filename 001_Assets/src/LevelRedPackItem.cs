@@ -60,8 +60,8 @@ public class LevelRedPackItem : UIBase
 			return;
 		}
 		txt_Prompt.text = $"接待{levelRedPackData.Man_in}名客人可领取";
-		float num = (float)levelRedPackData.Reward * 0.0001f;
-		txt_RedCount.text = num.ToString("G6") + "元";
+		float rewardYuan = levelRedPackData.Reward * 0.0001f;
+		txt_RedCount.text = rewardYuan.ToString("G6") + "元";
 		img_SilderBar.fillAmount = (float)SystemManager.LevelRedPackSystem.levelRedPackInfo.ItemCount / (float)levelRedPackData.Man_in;
 		if (SystemManager.LevelRedPackSystem.levelRedPackInfo.ItemCount >= levelRedPackData.Man_in)
 		{

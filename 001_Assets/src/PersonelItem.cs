@@ -46,8 +46,7 @@ public class PersonelItem : UIBase
 	public override void Start()
 	{
 		base.Start();
-		Button component = GetComponent<Button>();
-		OnClick(component, OnClickBuy);
+		OnClick(GetComponent<Button>(), OnClickBuy);
 	}
 
 	private void OnClickBuy()

@@ -28,10 +28,10 @@ public abstract class UIBase : PanelBase
         {
             if (clickSound != null)
             {
-                string ace = clickSound.soundStr;
-                if (!string.IsNullOrEmpty(ace))
+                string clickSoundName = clickSound.soundStr;
+                if (!string.IsNullOrEmpty(clickSoundName))
                 {
-                    GameEntry.SoundModule.AePlay(ace);
+                    GameEntry.SoundModule.AePlay(clickSoundName);
                 }
             }
             else
@@ -52,10 +52,10 @@ public abstract class UIBase : PanelBase
         {
             if (clicksound != null)
             {
-                string ace = clicksound.soundStr;
-                if (!string.IsNullOrEmpty(ace))
+                string clickSoundName = clicksound.soundStr;
+                if (!string.IsNullOrEmpty(clickSoundName))
                 {
-                    GameEntry.SoundModule.AePlay(ace);
+                    GameEntry.SoundModule.AePlay(clickSoundName);
                 }
             }
             else
@@ -93,12 +93,12 @@ public abstract class UIBase : PanelBase
     private void InitUIData()
     {
         //获取界面信息
-        int anim = SystemString.GetSystem(UIName + "Anim").Item1;
+        int isAnim = SystemString.GetSystem(UIName + "Anim").Item1;
         int insertP = SystemString.GetSystem(UIName + "IP").Item1;
         int nativeP = SystemString.GetSystem(UIName + "NP").Item1;
-        int nativeN = SystemString.GetSystem(UIName + "NP").Item2;
-        int bannerP = SystemString.GetSystem(UIName + "FP").Item1;
-        uiData = new UIData(UIName, UIName, anim, insertP, nativeP, nativeN, bannerP);
+        int bannerP = SystemString.GetSystem(UIName + "NP").Item2;
+        int fullP = SystemString.GetSystem(UIName + "FP").Item1;
+        uiData = new UIData(UIName, UIName, isAnim, insertP, nativeP, bannerP, fullP);
 
     }
     public override void Hide()
@@ -272,9 +272,7 @@ public abstract class UIBase : PanelBase
         }
         else
         {
-            var isok2 = GetShowMoneyAddPanel(money);
-
-            if (isok2)
+            if (GetShowMoneyAddPanel(money))
             {
                 ShowPanel<MoneyAddPanel>((item) =>
                 {

@@ -25,7 +25,6 @@ public class CustomerBuyState : CustomerStateBase
         indexData = (IndexData)param;
         Customer.CustomerSystem.RemoveCustomer(Customer);
         Transform pos = Singleton<GamingRoom>.Instance.Counter.CustomerList[indexData.buyIndex];
-        float dis = Vector3.Distance(Customer.transform.position, pos.position);
         Customer.Agent.SetDestination(pos.position);
     }
     public override void Exit()
@@ -43,12 +42,11 @@ public class CustomerBuyState : CustomerStateBase
         }
         Customer.CustomerItem.Tran_CDBg.gameObject.SetActive(true);
 
-        Vector3 vector = Camera.main.WorldToScreenPoint(Customer.ItemPos.position);
-        Customer.CustomerItem.transform.position = vector;
+        Customer.CustomerItem.transform.position = Camera.main.WorldToScreenPoint(Customer.ItemPos.position);
         Customer.GameInfo = Customer.GamingRoomSystem.GetRandomGameInfo();
-        WaiterInfo wData = Customer.GamingRoomSystem.GetRoleInfo(indexData.buyIndex);
-        float waitTime = 1 - (wData.DWCPersonnelItem.RoleBuff[wData.WaiterLv-1] * 0.01f);
-        waitTime = Customer.GameInfo.DWCGameItem.eat_time * 1 * waitTime;
+        WaiterInfo waiterInfo = Customer.GamingRoomSystem.GetRoleInfo(indexData.buyIndex);
+        float waitTime = 1 - (waiterInfo.DWCPersonnelItem.RoleBuff[waiterInfo.WaiterLv-1] * 0.01f);
+        waitTime = Customer.GameInfo.DWCGameItem.eat_time * waitTime;
         Customer.GamingRoomSystem.BuyCurrency(waitTime, Customer.CustomerItem.Img_CD, (bool isBuyOk) => {
             if (isBuyOk)
             {

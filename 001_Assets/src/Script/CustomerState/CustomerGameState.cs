@@ -54,8 +54,7 @@ public class CustomerGameState : CustomerStateBase
         scale.x = indexData.seatDir == 0 ? 1 : -1;
         Customer.transform.localScale = scale;
 
-        Vector3 vector = Camera.main.WorldToScreenPoint(Customer.ItemPos.position);
-        Customer.CustomerItem.transform.position = vector;
+        Customer.CustomerItem.transform.position = Camera.main.WorldToScreenPoint(Customer.ItemPos.position);
 
         Customer.CustomerItem.Tran_GameBg.gameObject.SetActive(true);
 

@@ -43,18 +43,16 @@ public class BubbleItem : UIBase
         {
             return;
         }
-        Vector3 tmpPos = Camera.main.WorldToScreenPoint(targetTran.position);
-        this.transform.position = tmpPos;
+        this.transform.position = Camera.main.WorldToScreenPoint(targetTran.position);
     }
 
     public void SetBubble(Transform tran, string bubble)
     {
         targetTran = tran;
         txt_Content.text = bubble;
-        Vector3 tmpPos = Camera.main.WorldToScreenPoint(targetTran.position);
-        this.transform.position = tmpPos;
+        this.transform.position = Camera.main.WorldToScreenPoint(targetTran.position);
         timeIndex = GameEntry.TimeModule
-            .AddTimeTask((ev) =>
+            .AddTimeTask((tid) =>
             {
                 HideItem(this);
             }, bubbleTime, PETimeUnit.Second, 1);

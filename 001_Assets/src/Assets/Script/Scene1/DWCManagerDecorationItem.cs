@@ -12,7 +12,7 @@ public class DWCManagerDecorationItem : UIBase
     #region 类
     public override string UIName { get => "DWCManagerDecorationItem"; }
 
-    private DWCManagerInfo infoDir;
+    private DWCManagerInfo managerInfo;
     private DWCManagerStorage saveInfo;
     private Transform tran_Bg;
     private Transform tran_Content;
@@ -30,7 +30,7 @@ public class DWCManagerDecorationItem : UIBase
     public override void Start()
     {
         base.Start();
-        infoDir = SystemManager.DWCManagerSystem.DWCManagerInfo;
+        managerInfo = SystemManager.DWCManagerSystem.DWCManagerInfo;
         saveInfo = SystemManager.ArchiveSystem.DWCManagerStorage;
         LoadDecorationItem();
     }
@@ -44,26 +44,26 @@ public class DWCManagerDecorationItem : UIBase
 
     private void LoadDecorationItem()
     {
-        var decItemInfo = infoDir.dWCDecorations;
+        var decItemInfo = managerInfo.dWCDecorations;
         if (items == null)
         {
             items = new List<DWCManagerDecorationTypeItem>();
         }
 
-        foreach(var tmpInfo in decItemInfo.Keys)
+        foreach(var decorationType in decItemInfo.Keys)
         {
             ShowItem<DWCManagerDecorationTypeItem>(tran_Content, item =>
             {
                 var tmpItem = item as DWCManagerDecorationTypeItem;
-                var findData = saveInfo.DWCDecorationItemDataList.Find(t => t.type == tmpInfo);
+                var findData = saveInfo.DWCDecorationItemDataList.Find(t => t.type == decorationType);
                 if(findData == null)
                 {
                     foreach(var tmpStr in NewDataConfig.Get(1).DataName.Split(','))
                     {
-                        if(tmpStr == tmpInfo)
+                        if(tmpStr == decorationType)
                         {
                             findData = new DWCDecorationItemData();
-                            findData.type = tmpInfo;
+                            findData.type = decorationType;
                             findData.useIndex = 0;
                             findData.Unlockindex = 0;
                             saveInfo.DWCDecorationItemDataList.Add(findData);
@@ -71,7 +71,7 @@ public class DWCManagerDecorationItem : UIBase
                         }
                     }
                 }
-                tmpItem.Init(tmpInfo, decItemInfo[tmpInfo]);
+                tmpItem.Init(decorationType, decItemInfo[decorationType]);
                 items.Add(tmpItem);
             });
 

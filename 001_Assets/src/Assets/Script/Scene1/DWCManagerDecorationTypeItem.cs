@@ -54,10 +54,10 @@ public class DWCManagerDecorationTypeItem : UIBase
             });
         }
     }
-    public void Init(string type,List<DWCDecorationItem> ds)
+    public void Init(string type,List<DWCDecorationItem> decorationItems)
     {
         txt_name.text = type;
-        infoList = ds;
+        infoList = decorationItems;
         itemType = type;
         LoadDecorationItem();
         UpdateItemState();

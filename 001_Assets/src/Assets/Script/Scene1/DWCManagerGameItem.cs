@@ -79,13 +79,13 @@ public class DWCManagerGameItem : UIBase
                 }
                 else
                 {
-                    var tmpData2 = NewDataConfig.Get(2);
+                    var newPlayerData = NewDataConfig.Get(2);
                     findData = new DwcGameItemSaveData();
                     findData.GameName = tmpKey;
                     findData.GameLevel = 1;
                     findData.IsUnlock = false;
                     findData.GameIndex = _tmpIndex;
-                    if(tmpData2.DataName == tmpKey)
+                    if(newPlayerData.DataName == tmpKey)
                     {
                         findData.IsUnlock = true;
                     }
@@ -134,10 +134,10 @@ public class DWCManagerGameItem : UIBase
                 gameItems[i].ShowNoUnLock();
             }
         }
-        var tmpDataTmp = storage.DwcGameSaveDataList.FindLast(t => t.IsUnlock);
-        if(tmpDataTmp != null)
+        var lastUnlockedData = storage.DwcGameSaveDataList.FindLast(t => t.IsUnlock);
+        if(lastUnlockedData != null)
         {
-            var tmpIndex = tmpDataTmp.GameIndex + 1;
+            var tmpIndex = lastUnlockedData.GameIndex + 1;
             if(tmpIndex < gameItems.Count)
             {
                 gameItems[tmpIndex].ShowUnLock();

@@ -11,7 +11,7 @@ public class DWCManagerPersonelItem : UIBase
     #region 类
     public override string UIName { get => "DWCManagerPersonelItem"; }
     private Transform tran_Bg;
-    private DWCManagerInfo infoDir;
+    private DWCManagerInfo managerInfo;
     private DWCManagerStorage saveInfo;
     #endregion
 
@@ -29,7 +29,7 @@ public class DWCManagerPersonelItem : UIBase
     public override void Start()
     {
         base.Start();
-        infoDir = SystemManager.DWCManagerSystem.DWCManagerInfo;
+        managerInfo = SystemManager.DWCManagerSystem.DWCManagerInfo;
         saveInfo = SystemManager.ArchiveSystem.DWCManagerStorage;
         LoadWaiterItem();
         UpdateWaiterItem();
@@ -54,10 +54,10 @@ public class DWCManagerPersonelItem : UIBase
     private List<PersonelItem> RoleItemList;
     private void LoadWaiterItem()
     {
-        var roleDir = infoDir.dWCPersonnels;
-        for(int i  =0; i < roleDir.Count; i++)
+        var personnelList = managerInfo.dWCPersonnels;
+        for(int i  =0; i < personnelList.Count; i++)
         {
-            var roleItem = roleDir[i];
+            var roleItem = personnelList[i];
             ShowItem<PersonelItem>(tran_Bg, item =>
             {
                 var tmpItem = item as PersonelItem;
@@ -73,8 +73,8 @@ public class DWCManagerPersonelItem : UIBase
                     findData.RoleLevel = 1;
                     findData.RoleName = roleItem.Chinese_name;
                     findData.IsUnlock = false;
-                    var tmpData2 = NewDataConfig.Get(3);
-                    if(roleItem.Chinese_name == tmpData2.DataName)
+                    var newPlayerData = NewDataConfig.Get(3);
+                    if(roleItem.Chinese_name == newPlayerData.DataName)
                     {
                         findData.IsUnlock = true;
                     }
@@ -101,7 +101,7 @@ public class DWCManagerPersonelItem : UIBase
                 {
                     RoleItemList[i].ShowBuyOk();
                 }
-                else if(findData.RoleLevel == infoDir.dWCPersonnels[0].RoleBuff.Count)
+                else if(findData.RoleLevel == managerInfo.dWCPersonnels[0].RoleBuff.Count)
                 {
                     RoleItemList[i].ShowMaxLevel();
                 }

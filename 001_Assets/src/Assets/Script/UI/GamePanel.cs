@@ -251,9 +251,7 @@ public class GamePanel : UIBase
     }
     private void OnUpdataRechargeAmountEvent()
     {
-        var datas = dwcManagerSystem.DWCManagerStorage;
-        int rechargeAmountUp = datas.CurRechargeAmount;
-        txt_RechargeAmount.text = rechargeAmountUp + "";
+        txt_RechargeAmount.text = dwcManagerSystem.DWCManagerStorage.CurRechargeAmount + "";
     }
     private void UpdataRedPackEvent()
     {
@@ -265,29 +263,29 @@ public class GamePanel : UIBase
         tran_LevelRed.gameObject.SetActive(isShow);
     }
 
-    private void VideoletprofitdoubleRedEvent(bool obj)
+    private void VideoletprofitdoubleRedEvent(bool isShow)
     {
-        tran_DoubleIncomeRed.gameObject.SetActive(obj);
+        tran_DoubleIncomeRed.gameObject.SetActive(isShow);
     }
-    private void DailyClockRedEvent(bool obj)
+    private void DailyClockRedEvent(bool isShow)
     {
-        tran_DailyClockInRed.gameObject.SetActive(obj);
+        tran_DailyClockInRed.gameObject.SetActive(isShow);
     }
-    private void RedPackStorageRedEvent(bool obj)
+    private void RedPackStorageRedEvent(bool isShow)
     {
-        tran_NowRedPackStorageRed.gameObject.SetActive(obj);
-        tran_RedPackStorageRed.gameObject.SetActive(!obj);
-        Debug.Log("存钱罐红点=" + obj);
+        tran_NowRedPackStorageRed.gameObject.SetActive(isShow);
+        tran_RedPackStorageRed.gameObject.SetActive(!isShow);
+        Debug.Log("存钱罐红点=" + isShow);
         UpdateRedPackStorage();
     }
-    private void DayTaskRedEvent(bool obj)
+    private void DayTaskRedEvent(bool isShow)
     {
-        tran_DayTaskRed.gameObject.SetActive(obj);
+        tran_DayTaskRed.gameObject.SetActive(isShow);
     }
-    private void GuideTaskRedEvent(bool obj)
+    private void GuideTaskRedEvent(bool isShow)
     {
-        tran_GuideTaskRedNo.gameObject.SetActive(!obj);
-        tran_GuideTaskRedYes.gameObject.SetActive(obj);
+        tran_GuideTaskRedNo.gameObject.SetActive(!isShow);
+        tran_GuideTaskRedYes.gameObject.SetActive(isShow);
     }
 
     private void showUserInfo()
@@ -401,9 +399,9 @@ public class GamePanel : UIBase
     }
 
     private void ShowWithdrawPanel() {
-        SystemManager.WithdrawRedSystem.GetWithdrawRedDataList(ko =>
+        SystemManager.WithdrawRedSystem.GetWithdrawRedDataList(isOK =>
         {
-            if (ko)
+            if (isOK)
             {
                 base.ShowPanel<WithdrawRedPanel>(panel =>
                 {
@@ -434,9 +432,9 @@ public class GamePanel : UIBase
             {
                 Framework.GameEntry.TimeModule.DeleteTimeTask(timeTaskID);
             }
-            timeTaskID = Framework.GameEntry.TimeModule.AddTimeTask((tmp) =>
+            timeTaskID = Framework.GameEntry.TimeModule.AddTimeTask((tid) =>
             {
-                timeTaskID = tmp;
+                timeTaskID = tid;
                 tran_RedPackStorageBg.DOScale(new Vector3(0f, 0f, 0f), 0.5f).OnComplete(() =>
                 {
                     tran_RedPackStorageBg.gameObject.SetActive(false);

@@ -153,7 +153,6 @@ public class SpecialPersonLeaveState: SpecialPersonStateBase
         SpecialPerson.GetPatrolIndex();
 
         SpecialPerson.Anim.AnimationName = "zoulu";
-        int maxPatrol = SpecialPerson.SpecialPersonPatrolPosList.Length;
 
         SpecialPerson.Agent.SetDestination(SpecialPerson.SpecialPersonPatrolPosList[SpecialPerson.PatrolIndex], (isEnd) =>
         {

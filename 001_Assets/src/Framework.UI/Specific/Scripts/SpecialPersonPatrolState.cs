@@ -24,9 +24,9 @@ public class SpecialPersonPatrolState: SpecialPersonStateBase
         SpecialPerson.ExcalmatoryGo.SetActive(false);
 
         Vector3 queuePoint = Singleton<GamingRoom>.Instance.Counter.CustomerQueuePoint.position;
-        SpecialPerson.Agent.SetDestination(queuePoint, isCallback => 
+        SpecialPerson.Agent.SetDestination(queuePoint, isReached => 
         {
-            if (isCallback)
+            if (isReached)
             {
                 if (SpecialPerson.RoleData.Id != 4)
                 {

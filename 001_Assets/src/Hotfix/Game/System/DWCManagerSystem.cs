@@ -312,14 +312,13 @@ namespace Framework
         //更新吧台充值上限
         public void AddRechargeAmountUp()
         {          
-            var randomArrayItems = this.DWCManagerStorage.DWCDecorationItemDataList;
-            for (int i = 0; i < randomArrayItems.Count; i++)
+            var decorationItemDataList = this.DWCManagerStorage.DWCDecorationItemDataList;
+            for (int i = 0; i < decorationItemDataList.Count; i++)
             {
-                var it = randomArrayItems[i];
+                var it = decorationItemDataList[i];
                 if (it.type == "吧台")
                 {
-                    int useIndex = it.useIndex;
-                    rechargeAmountUp = this.DWCManagerInfo.dWCDecorations["吧台"][useIndex].tip_add;
+                    rechargeAmountUp = this.DWCManagerInfo.dWCDecorations["吧台"][it.useIndex].tip_add;
                     GameEntry.EventModule.Dispatch("UpdateRechargeAmountUI");
                     break;
                 }
@@ -342,10 +341,10 @@ namespace Framework
         public int GetOneRechargeAmount()
         {
             int coin = 0;
-            var randomArrayItems = this.DWCManagerStorage.DWCDecorationItemDataList;
-            for (int i = 0; i < randomArrayItems.Count; i++)
+            var decorationItemDataList = this.DWCManagerStorage.DWCDecorationItemDataList;
+            for (int i = 0; i < decorationItemDataList.Count; i++)
             {
-                var it = randomArrayItems[i];
+                var it = decorationItemDataList[i];
                 if (it.type == "吧台") continue;
                 int useIndex = it.useIndex;
                 if (DWCManagerInfo.dWCDecorations.ContainsKey(it.type))

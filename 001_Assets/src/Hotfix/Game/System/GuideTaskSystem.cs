@@ -78,12 +78,12 @@ namespace Framework
         public void UpdateDWCManagerData(GuideTaskEnum taskType, int decoration_id, int level)
         {
             //各种累计
-            if ((int)taskType >= 5)
+            if (taskType >= GuideTaskEnum.AddSpeedGuest)
             {
-                var t = guideInfo.InfoList.FindAll(t => t.TaskType == (int)taskType);
-                for (int i = 0; i < t.Count; i++)
+                var taskInfos = guideInfo.InfoList.FindAll(t => t.TaskType == (int)taskType);
+                for (int i = 0; i < taskInfos.Count; i++)
                 {
-                    t[i].TaskSchedule += 1;
+                    taskInfos[i].TaskSchedule += 1;
                 }
             }
             else if (taskType == GuideTaskEnum.Waiter_UpLevel)
@@ -120,8 +120,7 @@ namespace Framework
             {
                 if (item.Value.Condition_type == (int)taskType && item.Value.Condition_param == decoration_id && item.Value.Condition_param2 == level)
                 {
-                    int id = item.Value.Id;
-                    return id;
+                    return item.Value.Id;
                 }
             }
             return -1;
@@ -132,11 +131,11 @@ namespace Framework
             GuideTaskSystem taskSystem = SystemManager.GuideTaskSystem;
             if (taskSystem.guideTaskDic.ContainsKey(taskSystem.guideInfo.TaskId))
             {
-                TaskData t = taskSystem.guideTaskDic[taskSystem.guideInfo.TaskId];
-                var t1 = taskSystem.guideInfo.InfoList.Find(t => t.TaskId == taskSystem.guideInfo.TaskId);
-                if (t1 != null)
+                TaskData taskData = taskSystem.guideTaskDic[taskSystem.guideInfo.TaskId];
+                var taskInfo = taskSystem.guideInfo.InfoList.Find(t => t.TaskId == taskSystem.guideInfo.TaskId);
+                if (taskInfo != null)
                 {
-                    if (t1.TaskSchedule >= t.Condition_value)
+                    if (taskInfo.TaskSchedule >= taskData.Condition_value)
                     {
                         GameEntry.EventModule.Dispatch("GuideTaskRed", true);
                         return;

@@ -22,12 +22,12 @@ public class RoleConfig : IConfig
             string pictureName = ConfigTool.ToString(jsonNode[i]["picture_name"]);
             string chineseName = ConfigTool.ToString(jsonNode[i]["chinese_name"]);
             string chineseDesp = ConfigTool.ToString(jsonNode[i]["chinese_desp"]);
-            string chineseDesp1 = ConfigTool.ToString(jsonNode[i]["chinese_desp2"]);
+            string chineseDesp2 = ConfigTool.ToString(jsonNode[i]["chinese_desp2"]);
             int type = ConfigTool.ToInt(jsonNode[i]["type"]);
             string cookSpeedAccelerate = ConfigTool.ToString(jsonNode[i]["cook_speed_accelerate"]);
             string upgradeNeedCoin = ConfigTool.ToString(jsonNode[i]["upgrade_need_coin"]);
             string upgradeGiveCoin = ConfigTool.ToString(jsonNode[i]["upgrade_give_coin"]);
-            RoleData roleData = new RoleData(id, pictureName, chineseName, chineseDesp, chineseDesp1, type, cookSpeedAccelerate, upgradeNeedCoin, upgradeGiveCoin);
+            RoleData roleData = new RoleData(id, pictureName, chineseName, chineseDesp, chineseDesp2, type, cookSpeedAccelerate, upgradeNeedCoin, upgradeGiveCoin);
             if (!roleDic.ContainsKey(roleData.Id))
             {
                 roleDic.Add(roleData.Id, roleData);

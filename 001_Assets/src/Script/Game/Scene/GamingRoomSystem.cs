@@ -74,7 +74,7 @@ public class GamingRoomSystem : SystemBase
         public Action<bool> callback;
     }
 
-    private DWCManagerStorage dwcDecorationStorage;
+    private DWCManagerStorage dwcManagerStorage;
 
     private List<float> gameWeight;
 
@@ -170,9 +170,9 @@ public class GamingRoomSystem : SystemBase
 
         WaiterInfoDic = new Dictionary<int, WaiterInfo>();
 
-        dwcDecorationStorage = SystemManager.ArchiveSystem.DWCManagerStorage;
+        dwcManagerStorage = SystemManager.ArchiveSystem.DWCManagerStorage;
 
-        var decorationList = dwcDecorationStorage.DWCDecorationItemDataList;
+        var decorationList = dwcManagerStorage.DWCDecorationItemDataList;
 
         for (int i = 0; i < decorationList.Count; i++)
         {
@@ -217,7 +217,7 @@ public class GamingRoomSystem : SystemBase
         }
 
         //过滤已解锁的游戏机个数
-        var dwcGameItems = dwcDecorationStorage.DwcGameSaveDataList;
+        var dwcGameItems = dwcManagerStorage.DwcGameSaveDataList;
 
         for (int i = 0; i < dwcGameItems.Count; i++)
         {
@@ -243,7 +243,7 @@ public class GamingRoomSystem : SystemBase
         }
 
         //过滤已解锁的员工个数
-        var dwcRoleList = dwcDecorationStorage.DwcRoleSaveDataList;
+        var dwcRoleList = dwcManagerStorage.DwcRoleSaveDataList;
 
         for (int i = 0; i < dwcRoleList.Count; i++)
         {
@@ -294,7 +294,7 @@ public class GamingRoomSystem : SystemBase
     /// </summary>
     public void SetDecorationItemInfo(string typeName)
     {
-        var decorationData = dwcDecorationStorage.DWCDecorationItemDataList.FirstOrDefault(d => d.type == typeName);
+        var decorationData = dwcManagerStorage.DWCDecorationItemDataList.FirstOrDefault(d => d.type == typeName);
 
         if (decorationData == null)
         {
@@ -339,7 +339,7 @@ public class GamingRoomSystem : SystemBase
     //更新游戏信息
     public void SetGameInfo(string gameName)
     {
-        var gameData = dwcDecorationStorage.DwcGameSaveDataList.FirstOrDefault(d => d.GameName == gameName);
+        var gameData = dwcManagerStorage.DwcGameSaveDataList.FirstOrDefault(d => d.GameName == gameName);
 
         var gameInfo = GameInfoList.FirstOrDefault(l => l.GameName == gameName);
 
@@ -391,7 +391,7 @@ public class GamingRoomSystem : SystemBase
     /// <param name="roleName"></param>
     public void SetRoleInfo(string roleName)
     {
-        var roleList = dwcDecorationStorage.DwcRoleSaveDataList;
+        var roleList = dwcManagerStorage.DwcRoleSaveDataList;
 
         int key = roleList.FindIndex(d => d.RoleName == roleName);
 
@@ -708,11 +708,11 @@ public class GamingRoomSystem : SystemBase
             tmpSpecialPersonWeightArray = new float[specialPersonLen];
             specialPersonLv = new int[specialPersonLen];
 
-            int m_richManLevel = SystemString.GetSystem("Richmanlevel").Item1;
+            int richManLevel = SystemString.GetSystem("Richmanlevel").Item1;
 
-            int m_liveManLevel = SystemString.GetSystem("Livemanlevel").Item1;
+            int liveManLevel = SystemString.GetSystem("Livemanlevel").Item1;
 
-            int m_badManLevel = SystemString.GetSystem("Badmanlevel").Item1;
+            int badManLevel = SystemString.GetSystem("Badmanlevel").Item1;
 
             for (int i = 0; i < specialPersonLen; i++)
             {
@@ -722,19 +722,19 @@ public class GamingRoomSystem : SystemBase
                 {
                     specialPersonWeightArray[i] = richManPercent.Item1;
 
-                    specialPersonLv[i] = m_richManLevel;
+                    specialPersonLv[i] = richManLevel;
                 }
                 else if (perosnInfo.Id == liveManPercent.Item2)
                 {
                     specialPersonWeightArray[i] = liveManPercent.Item1;
 
-                    specialPersonLv[i] = m_liveManLevel;
+                    specialPersonLv[i] = liveManLevel;
                 }
                 else if (perosnInfo.Id == badManPercent.Item2)
                 {
                     specialPersonWeightArray[i] = badManPercent.Item1;
 
-                    specialPersonLv[i] = m_badManLevel;
+                    specialPersonLv[i] = badManLevel;
                 }
 
             }
@@ -907,9 +907,9 @@ public class GamingRoomSystem : SystemBase
     {
         if (customerInfo.MysteryManIndex == 0)
         {
-            int i1 = SystemString.GetSystem($"OldManInPercent").Item1;
+            int oldManInPercent = SystemString.GetSystem("OldManInPercent").Item1;
 
-            MysteryManIndex = CountTool.IsPercentage(i1) ? 1 : 2;
+            MysteryManIndex = CountTool.IsPercentage(oldManInPercent) ? 1 : 2;
         }
         else
         {
@@ -934,16 +934,16 @@ public class GamingRoomSystem : SystemBase
         {
             MysteryManIndex = customerInfo.MysteryManIndex;
 
-            int T = SystemString.GetSystem($"OldManInTime{MysteryManIndex}").Item1;
+            int needMinutes = SystemString.GetSystem($"OldManInTime{MysteryManIndex}").Item1;
 
-            int needTime = T * 60;
+            int needTime = needMinutes * 60;
 
             //客户滞留时间
             if (GetMysteryManByTime() >= needTime)
             {
-                int P = SystemString.GetSystem($"OldManInReward{MysteryManIndex}2").Item1;
+                int doubleProfitMinutes = SystemString.GetSystem($"OldManInReward{MysteryManIndex}2").Item1;
 
-                SystemManager.CustomerSystem.SetVideoletprofitdouble(P * 60);
+                SystemManager.CustomerSystem.SetVideoletprofitdouble(doubleProfitMinutes * 60);
 
                 customerInfo.MysteryManTime = 0;
 
@@ -996,9 +996,9 @@ public class GamingRoomSystem : SystemBase
 
         int elapse = GetMysteryManByTime();
 
-        int T = SystemString.GetSystem($"OldManInTime{customerInfo.MysteryManIndex}").Item1;
+        int needMinutes = SystemString.GetSystem($"OldManInTime{customerInfo.MysteryManIndex}").Item1;
 
-        int needTime = T * 60;
+        int needTime = needMinutes * 60;
 
         //客户滞留时间
         if (elapse > needTime)
@@ -1049,9 +1049,9 @@ public class GamingRoomSystem : SystemBase
     }
 
     //预先加载一遍特殊人物用作隐藏显示 true为永久 false为临时
-    public void InitSpecialPerson(GameObject go, bool isMan)
+    public void InitSpecialPerson(GameObject go, bool isMysteryMan)
     {
-        if (!isMan)
+        if (!isMysteryMan)
         {
             //临时
             specialPersonIndex = -1;

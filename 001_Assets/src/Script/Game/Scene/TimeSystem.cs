@@ -7,7 +7,7 @@ public class TimeSystem : SystemBase
     private float curTime;
 
     //每 1s 执行一次的派发事件
-    private float Timer = 1f; 
+    private float interval = 1f; 
 
     public override bool IsUpdate => true;
 
@@ -15,7 +15,7 @@ public class TimeSystem : SystemBase
     {
         base.OnUpdate();
 
-        if (curTime > Timer)
+        if (curTime > interval)
         {
             TimeUpdateOne();
 

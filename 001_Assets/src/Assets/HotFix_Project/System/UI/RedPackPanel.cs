@@ -33,9 +33,9 @@ public class RedPackPanel : UIBase
     {
         base.Show();
         btn_Close.gameObject.SetActive(false);
-        timeIndex = GameEntry.TimeModule.AddTimeTask(time =>
+        timeIndex = GameEntry.TimeModule.AddTimeTask(tid =>
         {
-            timeIndex = time;
+            timeIndex = tid;
             btn_Close.gameObject.SetActive(true);
         },showTime);
     }

@@ -40,9 +40,9 @@ public class RedPackRewardPanel : UIBase
     {
         base.Show();
         btn_Close.gameObject.SetActive(false);
-        timeIndex = GameEntry.TimeModule.AddTimeTask(time =>
+        timeIndex = GameEntry.TimeModule.AddTimeTask(tid =>
         {
-            timeIndex = time;
+            timeIndex = tid;
             btn_Close.gameObject.SetActive(true);
         },showTime);
     }

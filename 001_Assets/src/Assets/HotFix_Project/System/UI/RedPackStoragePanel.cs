@@ -24,7 +24,7 @@ public class RedPackStoragePanel : UIBase
         GameEntry.TimeModule.DeleteTimeTask(timeIndex);
         if (!SystemManager.PiggyBankSystem.IsNowPiggyBank()) //当存钱罐中不是今日红包时 定时隐藏
         {
-            timeIndex = GameEntry.TimeModule.AddTimeTask(tmp =>
+            timeIndex = GameEntry.TimeModule.AddTimeTask(tid =>
             {
                 HideItem(this);
             },time);

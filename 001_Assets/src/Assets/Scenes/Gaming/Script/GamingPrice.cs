@@ -24,13 +24,13 @@ public class GamingPrice : MonoBase
     protected override void OnEnable()
     {
         base.OnEnable();
-        GameEntry.EventModule.AddListener(CmdEnum.GetAllReward.ToString(), OnAutomaticServiceEvent);
+        GameEntry.EventModule.AddListener(CmdEnum.GetAllReward.ToString(), OnGetAllRewardEvent);
     }
     
     protected override void OnDisable()
     {
         base.OnDisable();
-        GameEntry.EventModule.RemoveListener(CmdEnum.GetAllReward.ToString(), OnAutomaticServiceEvent);
+        GameEntry.EventModule.RemoveListener(CmdEnum.GetAllReward.ToString(), OnGetAllRewardEvent);
     }
 
     protected override void Awake()
@@ -44,7 +44,7 @@ public class GamingPrice : MonoBase
         base.Start();
     }
 
-    private void OnAutomaticServiceEvent()
+    private void OnGetAllRewardEvent()
     {
         GetAllReward();
     }
@@ -62,13 +62,12 @@ public class GamingPrice : MonoBase
 
         GameEntry.UIModule.ShowPanel<RewardsVesselPanel>(panel =>
         {
-            RewardsVesselPanel rewardsVesselPanel = panel as RewardsVesselPanel;
             Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
             if (customerSystem.Videoletprofitdouble())
             {
                 price = price * 2;
             }
-            rewardsVesselPanel.AddPlayRewards(price, money, pos);
+            panel.AddPlayRewards(price, money, pos);
             SystemManager.BaseSystem.ChangeCoin(price);
             SystemManager.BaseSystem.ChangeRed(money);
             SystemManager.UITipsSystem.MoneyAnim(price, pos);

@@ -35,8 +35,7 @@ public class RoomItem : MonoBase
             return;
         }
 
-        DWCDecorationItem item1 = dwcDecorationItemList[0];
-        isItemPrefab = item1.isPrefab;
+        isItemPrefab = dwcDecorationItemList[0].isPrefab;
 
         CreateItem(ItemName);
         

@@ -14,7 +14,7 @@ public class SpecialPerson : MonoBase
     
     private Vector2 roleScale = Vector2.one;
 
-    private int index = 1;
+    private int faceDirection = 1;
 
     public RoleData RoleData { get; set; }
 
@@ -54,7 +54,7 @@ public class SpecialPerson : MonoBase
         MysteryManPos =  GamingRoom.Instance.Counter.MysteryMan.position;
 
         roleScale = Anim.transform.localScale;
-        index = roleScale.x < 0 ? -1 : 1;
+        faceDirection = roleScale.x < 0 ? -1 : 1;
 
         if (CustomerItem == null)
         {
@@ -83,7 +83,7 @@ public class SpecialPerson : MonoBase
             OnMysteryManReceiveEvent);
     }
 
-    private void OnMysteryManReceiveEvent(bool obj)
+    private void OnMysteryManReceiveEvent(bool isReward)
     {
         if (RoleData.Id == 4)
         {
@@ -154,10 +154,10 @@ public class SpecialPerson : MonoBase
         if (Agent.hasPath && Agent.movingDirection.x != 0)
         {
             int value = Agent.movingDirection.x > 0 ? -1 : 1;
-            if (value != index)
+            if (value != faceDirection)
             {
-                index = value;
-                roleScale.x = Mathf.Abs(roleScale.x) * index;
+                faceDirection = value;
+                roleScale.x = Mathf.Abs(roleScale.x) * faceDirection;
                 Anim.transform.localScale = roleScale;
             }
         }

@@ -61,12 +61,12 @@ public class ADServer : ServerBase
             string json = www.downloadHandler.text;
             GameLog.Log("创建广告:" + json);
             
-            Dictionary<string, Object> status = deserializeToDictionary(json);
-            string statusStr = status["status"].ToString();
+            Dictionary<string, Object> resultDict = deserializeToDictionary(json);
+            string statusStr = resultDict["status"].ToString();
             if (statusStr.ToLower() == "false")
             {
                 sendData.status = false;
-                sendData.msg = status["msg"].ToString();
+                sendData.msg = resultDict["msg"].ToString();
                 requestConfigCallBack?.Invoke(sendData);
             }
 
@@ -74,7 +74,7 @@ public class ADServer : ServerBase
             {
                 sendData.status = true;
 
-                ADExpressRewardData = JsonConvert.DeserializeObject<ADExpressRewardData>(JsonConvert.SerializeObject(status["data"]));
+                ADExpressRewardData = JsonConvert.DeserializeObject<ADExpressRewardData>(JsonConvert.SerializeObject(resultDict["data"]));
                 GameLog.Log("创建广告Code:" + ADExpressRewardData.code);
                 
                 requestConfigCallBack?.Invoke(sendData);
@@ -123,10 +123,8 @@ public class ADServer : ServerBase
             string json = www.downloadHandler.text;
             GameLog.Log("上传收益:" + json);
 
-            Dictionary<string, object> status = deserializeToDictionary(json);
-            bool statusBool = bool.Parse(status["status"].ToString());
-
-            sendData.status = statusBool;
+            Dictionary<string, object> resultDict = deserializeToDictionary(json);
+            sendData.status = bool.Parse(resultDict["status"].ToString());
             
             requestCallBack?.Invoke(sendData);
         }
@@ -170,16 +168,16 @@ public class ADServer : ServerBase
             string json = www.downloadHandler.text;
             GameLog.Log("播放完毕:" + json);
             
-            Dictionary<string, Object> status = deserializeToDictionary(json);
+            Dictionary<string, Object> resultDict = deserializeToDictionary(json);
             
-            if (status["status"].ToString().ToLower() == "false")
+            if (resultDict["status"].ToString().ToLower() == "false")
             {
                 sendData.status = false;
-                sendData.msg = status["msg"].ToString();
+                sendData.msg = resultDict["msg"].ToString();
             }
             else
             {
-                Dictionary<string, object> data = deserializeToDictionary(JsonConvert.SerializeObject(deserializeToDictionary(JsonConvert.SerializeObject(status["data"]))["data"]));
+                Dictionary<string, object> data = deserializeToDictionary(JsonConvert.SerializeObject(deserializeToDictionary(JsonConvert.SerializeObject(resultDict["data"]))["data"]));
                 if (data.ContainsKey("VideoCoin"))
                 {
                     string videoCoin = data["VideoCoin"].ToString();
@@ -240,14 +238,14 @@ public class ADServer : ServerBase
         {
             string json = www.downloadHandler.text;
             Debug.Log($"获取媒体渠道{json}");
-            Dictionary<string, Object> status = deserializeToDictionary(json);
-            if (status["status"].ToString().ToLower() == "true")
+            Dictionary<string, Object> resultDict = deserializeToDictionary(json);
+            if (resultDict["status"].ToString().ToLower() == "true")
             {
                 sendData.status = true;
                 
-                Debug.Log("AdvertIDData" + JsonConvert.SerializeObject(status["data"]));
+                Debug.Log("AdvertIDData" + JsonConvert.SerializeObject(resultDict["data"]));
                 
-                AdvertIDDatas = JsonConvert.DeserializeObject<List<AdvertIDData>>(JsonConvert.SerializeObject(status["data"]));
+                AdvertIDDatas = JsonConvert.DeserializeObject<List<AdvertIDData>>(JsonConvert.SerializeObject(resultDict["data"]));
 
                 string splashAD = GetApplicationId("SplashAD");
                 if (!string.IsNullOrEmpty(splashAD))
@@ -258,7 +256,7 @@ public class ADServer : ServerBase
             else
             {
                 sendData.status = false;
-                sendData.msg = status["msg"].ToString();
+                sendData.msg = resultDict["msg"].ToString();
             }
             
             requestConfigCallBack?.Invoke(sendData);

@@ -48,9 +48,9 @@ public class BeforeLoginServer : ServerBase
         {
             string json = www.downloadHandler.text;
             GameLog.Log("CheckVersion" + json);
-            Dictionary<string, object> status = deserializeToDictionary(json);
+            Dictionary<string, object> resultDict = deserializeToDictionary(json);
             GameLog.Log("CheckVersion_0");
-            if (status["status"].ToString().ToLower() == "false")
+            if (resultDict["status"].ToString().ToLower() == "false")
             {
                 sendData.status = false;
                 sendData.msg = "检测版本号请求失败！status=false!";
@@ -58,11 +58,11 @@ public class BeforeLoginServer : ServerBase
                 yield break;
             }
             
-            if (status["data"] is Dictionary<string, object>)
+            if (resultDict["data"] is Dictionary<string, object>)
             {
                 sendData.status = true;
                 GameLog.Log("CheckVersion_1");
-                curVersionData = JsonConvert.DeserializeObject<VersionData>(JsonConvert.SerializeObject(status["data"]));
+                curVersionData = JsonConvert.DeserializeObject<VersionData>(JsonConvert.SerializeObject(resultDict["data"]));
                 GameLog.Log("CheckVersion_2");
             }
             else

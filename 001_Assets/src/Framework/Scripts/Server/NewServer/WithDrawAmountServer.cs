@@ -265,27 +265,27 @@ public class WithdrawRedServer : ServerBase
             Debug.Log(json);
             var resultDict = deserializeToDictionary(json);
 
-            string _lastData = resultDict["status"].ToString();
+            string _status = resultDict["status"].ToString();
 
-            if (_lastData.ToLower() == "false")
+            if (_status.ToLower() == "false")
             {
                 backData.status = false;
             }
 
-            if (_lastData.ToLower() == "true")
+            if (_status.ToLower() == "true")
             {
                 backData.status = true;
 
-              string _temp = JsonConvert.SerializeObject(resultDict["data"]);
+              string dataJson = JsonConvert.SerializeObject(resultDict["data"]);
 
-                if (string.IsNullOrEmpty(_temp))
+                if (string.IsNullOrEmpty(dataJson))
                 {
                     backData.status = false;
                     backData.msg = "服务器DATA数据格式错误！";
                 }
                 else
                 {
-                    WithdrawRedInfo = JsonConvert.DeserializeObject<WithdrawRedInfo>(_temp);
+                    WithdrawRedInfo = JsonConvert.DeserializeObject<WithdrawRedInfo>(dataJson);
 
                     ServerModule.PersonalInfo.VideoCoin = WithdrawRedInfo.video_coin;
 

@@ -50,19 +50,19 @@ public class AdInterstitial : IAd
     /// <param name="isInterstitial">是否插屏</param>
     private void GetPlacementId(bool isInterstitial = true)
     {
-        string key = "InterstitialAd";
-        string value = MainEntry.ServerModule.CurChannel;
+        string sourceType = "InterstitialAd";
+        string pidKey = MainEntry.ServerModule.CurChannel;
         if (isInterstitial)
-            value += "_int";
+            pidKey += "_int";
         else
-            value += "_full";
-        key = isInterstitial ? "InterstitialAd" : "IntFullAd";
-        string id = MainEntry.ServerModule.ADServer.GetApplicationId(key);
+            pidKey += "_full";
+        sourceType = isInterstitial ? "InterstitialAd" : "IntFullAd";
+        string id = MainEntry.ServerModule.ADServer.GetApplicationId(sourceType);
 
         if (!string.IsNullOrEmpty(id))
             PlacementId = id;
-        else if (PIDs.ContainsKey(value))
-            PlacementId = PIDs[value];
+        else if (PIDs.ContainsKey(pidKey))
+            PlacementId = PIDs[pidKey];
         else
             PlacementId = isInterstitial ? "INTERSTITIAL_PLACEMENT_ID_1" : "FULLSCREEN_PLACEMENT_ID_1";
 
@@ -146,20 +146,19 @@ public class AdInterstitial : IAd
     /// <returns></returns>
     public bool IsLoading()
     {
-        string str = ATInterstitialAd.Instance.checkAdStatus(PlacementId);
-        if (str == "")
+        string statusJson = ATInterstitialAd.Instance.checkAdStatus(PlacementId);
+        if (statusJson == "")
             return false;
         else
         {
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(statusJson))
                 return false;
-            if (Json.Deserialize(str) == null)
+            if (Json.Deserialize(statusJson) == null)
                 return false;
-            var tmp = Json.Deserialize(str) as Dictionary<string, object>;
-            if (!tmp.ContainsKey("isLoading"))
+            var status = Json.Deserialize(statusJson) as Dictionary<string, object>;
+            if (!status.ContainsKey("isLoading"))
                 return false;
-            bool isLoading = (bool)tmp["isLoading"];
-            return isLoading;
+            return (bool)status["isLoading"];
         }
 
     }

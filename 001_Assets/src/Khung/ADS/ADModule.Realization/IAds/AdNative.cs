@@ -82,8 +82,8 @@ public class AdNative : IAd
         if (panelType == PanelType.None)
             return;
 
-        int p = 100;
-        if (p != 0 && !CountTool.IsPercentage(p))
+        int probability = 100;
+        if (probability != 0 && !CountTool.IsPercentage(probability))
             return;
 
         MainEntry.BuriedPointModule.PanelType = panelType;
@@ -97,19 +97,19 @@ public class AdNative : IAd
         Debug.Log("Developer show native....");
         ATNativeConfig nativeConfig = new ATNativeConfig();
         //底层母版容器属性，后续自定义广告都是挂靠在这个容器下面，画布指针
-        string backgroundColor = "#ffffff"; string titleColor = "#000000";
+        string backgroundColor = "#ffffff"; string textColor = "#000000";
         float screenWidth = Screen.width; float screenHeight = Screen.height;
-        int offsetX = 0; int offsetY = (int)(screenHeight * 0.7f); int width = (int)screenWidth; int height1 = (int)(screenHeight * 0.3f);
-        int gravity = 17;
-        nativeConfig.parentProperty = new ATNativeItemProperty(offsetX, offsetY, width, height1, backgroundColor, titleColor, gravity);
+        int offsetX = 0; int offsetY = (int)(screenHeight * 0.7f); int width = (int)screenWidth; int height = (int)(screenHeight * 0.3f);
+        int textSize = 17;
+        nativeConfig.parentProperty = new ATNativeItemProperty(offsetX, offsetY, width, height, backgroundColor, textColor, textSize);
         //双擎logo
-        offsetX = 0; offsetY = 0; width = 90; height1 = 60; gravity = 17;
-        nativeConfig.adLogoProperty = new ATNativeItemProperty(offsetX, offsetY, width, height1, backgroundColor, titleColor, gravity);
+        offsetX = 0; offsetY = 0; width = 90; height = 60; textSize = 17;
+        nativeConfig.adLogoProperty = new ATNativeItemProperty(offsetX, offsetY, width, height, backgroundColor, textColor, textSize);
         //广告icon属性
         offsetY = 100;
-        offsetX = 0; width = 180; height1 = 150; gravity = 17;
-        nativeConfig.appIconProperty = new ATNativeItemProperty(offsetX, offsetY, width, height1,
-            backgroundColor, titleColor, gravity);
+        offsetX = 0; width = 180; height = 150; textSize = 17;
+        nativeConfig.appIconProperty = new ATNativeItemProperty(offsetX, offsetY, width, height,
+            backgroundColor, textColor, textSize);
 
 
         
@@ -119,8 +119,8 @@ public class AdNative : IAd
         nativeConfig.descProperty = new ATNativeItemProperty(0, 460, 720,
                 140, "#ffffff", "#777777", 10);
 
-        width = Screen.width; offsetX = 180; offsetY = 23; height1 = 290; gravity = 17;
-        nativeConfig.mainImageProperty = new ATNativeItemProperty(180, 23, Screen.width, height1, backgroundColor, titleColor, gravity);
+        width = Screen.width; offsetX = 180; offsetY = 23; height = 290; textSize = 17;
+        nativeConfig.mainImageProperty = new ATNativeItemProperty(180, 23, Screen.width, height, backgroundColor, textColor, textSize);
 
         nativeConfig.titleProperty = new ATNativeItemProperty(0, 430, 180,
                 MainEntry.AdModule.GetPixel2Screen(150), "#ffffff", "#000000", 12);

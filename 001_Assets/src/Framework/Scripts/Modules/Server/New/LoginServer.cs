@@ -84,7 +84,6 @@ public class LoginServer : ServerBase
         form.AddField("source", _source);
         form.AddField("device_no", _device_no);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
         using UnityWebRequest www = UnityWebRequest.Post(WXLoginURL, form);
         yield return www.SendWebRequest();
 
@@ -216,7 +215,7 @@ public class LoginServer : ServerBase
         {
             var json = www.downloadHandler.text;
 
-            Debug.Log("PostLoginWXLogin" + json);
+            Debug.Log("PostLoginWXListLogin" + json);
 
             var resultDict = deserializeToDictionary(json);
 
@@ -319,7 +318,6 @@ public class LoginServer : ServerBase
         form.AddField("invite_id", invote);
         form.AddField("device_no", _device_no);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
         using UnityWebRequest www = UnityWebRequest.Post(WXRegisterUrL, form);
 
         yield return www.SendWebRequest();
@@ -440,7 +438,6 @@ public class LoginServer : ServerBase
         form.AddField("code", code);
         form.AddField("appid", appid);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
         using UnityWebRequest www = UnityWebRequest.Post(WXBindURL, form);
 
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
@@ -545,7 +542,6 @@ public class LoginServer : ServerBase
         form.AddField("invite_id", invote);
         form.AddField("device_no", device_no);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
         using UnityWebRequest www = UnityWebRequest.Post(AnonymousLoginURL, form);
       
         yield return www.SendWebRequest();
@@ -643,7 +639,6 @@ public class LoginServer : ServerBase
         form.AddField("invite_id", invote);
         form.AddField("source", _source);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
         using UnityWebRequest www = UnityWebRequest.Post(AppleLoginURL, form);
 
         yield return www.SendWebRequest();
@@ -731,8 +726,6 @@ public class LoginServer : ServerBase
     IEnumerator CallPostUserData(Action<ServerData> requestDataCallback)
     {
 
-        WWWForm form = new WWWForm();
-
         using UnityWebRequest www = UnityWebRequest.Get(UserDataURL);
         www.SetRequestHeader("Authorization", "Bearer " + ServerModule.Token);
         yield return www.SendWebRequest();
@@ -775,25 +768,25 @@ public class LoginServer : ServerBase
                 if (!string.IsNullOrEmpty(_dataStr))
                 {
 
-                    Dictionary<string, object> _temp = deserializeToDictionary(_dataStr);
+                    Dictionary<string, object> userDict = deserializeToDictionary(_dataStr);
 
-                    if (_temp.ContainsKey("Level"))
-                        ServerModule.PersonalInfo.userLevel = int.Parse(_temp["Level"].ToString());
+                    if (userDict.ContainsKey("Level"))
+                        ServerModule.PersonalInfo.userLevel = int.Parse(userDict["Level"].ToString());
 
-                    if (_temp.ContainsKey("UserId"))
-                        ServerModule.PersonalInfo.userId = _temp["UserId"].ToString();
+                    if (userDict.ContainsKey("UserId"))
+                        ServerModule.PersonalInfo.userId = userDict["UserId"].ToString();
 
-                    if (_temp.ContainsKey("Name"))
-                        ServerModule.PersonalInfo.userName = _temp["Name"].ToString();
+                    if (userDict.ContainsKey("Name"))
+                        ServerModule.PersonalInfo.userName = userDict["Name"].ToString();
 
-                    if (_temp.ContainsKey("Avatar"))
-                        ServerModule.PersonalInfo.userAvatar = _temp["Avatar"].ToString();
+                    if (userDict.ContainsKey("Avatar"))
+                        ServerModule.PersonalInfo.userAvatar = userDict["Avatar"].ToString();
 
-                    if (_temp.ContainsKey("VideoCoin"))
-                        ServerModule.PersonalInfo.VideoCoin = int.Parse(_temp["VideoCoin"].ToString());
+                    if (userDict.ContainsKey("VideoCoin"))
+                        ServerModule.PersonalInfo.VideoCoin = int.Parse(userDict["VideoCoin"].ToString());
 
-                    if (_temp.ContainsKey("RegisterTime"))
-                        ServerModule.PersonalInfo.RegisterTime = _temp["RegisterTime"].ToString();
+                    if (userDict.ContainsKey("RegisterTime"))
+                        ServerModule.PersonalInfo.RegisterTime = userDict["RegisterTime"].ToString();
 
                     backData.status = true;
                 }

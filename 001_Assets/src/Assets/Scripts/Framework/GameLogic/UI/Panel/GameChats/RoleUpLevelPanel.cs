@@ -21,7 +21,7 @@ public class RoleUpLevelPanel : UIBase
     private Text txt_description;
     private Button btn_Buy;
     private Text txt_money;
-    private string userName = "";
+    private string roleName = "";
 
     public override void InitComponent()
     {
@@ -53,21 +53,21 @@ public class RoleUpLevelPanel : UIBase
 
     public void Init(string _roleName)
     {
-        userName = _roleName;
+        roleName = _roleName;
         UpdateUI();
     }
 
     private void OnClickBuy()
     {
-        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == userName);
-        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == userName);
+        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == roleName);
+        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == roleName);
 
         IsShowMoneyAddPanel(_item.UpLevelMoney[_roleData.RoleLevel],BuyOk);
     }
     private void UpdateUI()
     {
-        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == userName);
-        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == userName);
+        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == roleName);
+        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == roleName);
 
         if (_roleData != null && _item != null)
         {
@@ -91,7 +91,7 @@ public class RoleUpLevelPanel : UIBase
             {
                 ShowPanel<BuyRolePanel>(item =>
                 {
-                    (item as BuyRolePanel).Init(userName, RoleBuyTypeEnum.upRole);
+                    (item as BuyRolePanel).Init(roleName, RoleBuyTypeEnum.upRole);
                     HidePanel(this);
                 });
             }
@@ -103,8 +103,8 @@ public class RoleUpLevelPanel : UIBase
     /// </summary>
     private void BuyOk()
     {
-        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == userName);
-        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == userName);
+        DWCPersonnelItem _item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == roleName);
+        DWCRoleSaveData _roleData = SystemManager.ArchiveSystem.DWCManagerStorage.DwcRoleSaveDataList.Find(t => t.RoleName == roleName);
         SystemManager.UITipsSystem.RedAnim(_item.UpLevelRedPack[_roleData.RoleLevel], btn_Buy.transform.position,null, true);
         
         _roleData.RoleLevel++;
@@ -113,7 +113,7 @@ public class RoleUpLevelPanel : UIBase
         GameEntry.EventModule.Dispatch("UpdateDWCRoleUI");
 
         UpdateUI();
-        SystemManager.GamingRoomSystem.SetRoleInfo(userName);
+        SystemManager.GamingRoomSystem.SetRoleInfo(roleName);
         SystemManager.GuideTaskSystem.UpdateDWCManagerData(GuideTaskEnum.Waiter_UpLevel, _item.Id,_roleData.RoleLevel);
     }
 }

@@ -61,8 +61,7 @@ public class SpecialNpcPanel : UIBase
         });
         txt_Title.text = roleData.Chinese_name;
         txt_Prompt.text = roleData.Chinese_desp;
-        int id = roleData.Id;
-        switch (id)
+        switch (roleData.Id)
         {
             //土豪
             case 1:
