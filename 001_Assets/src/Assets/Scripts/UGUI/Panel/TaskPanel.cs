@@ -187,8 +187,8 @@ public class TaskPanel : UIBase
         txt_Introduction.text = RoleConfig.Get(4)?.Chinese_desp;
 
         int MysteryManIndex = SystemManager.ArchiveSystem.CustomerInfo.MysteryManIndex;
-        float time = SystemManager.GamingRoomSystem.GetMysteryManByTime();
-        UpdateSpecialTaskEvent(MysteryManIndex, (int)time);
+        int time = SystemManager.GamingRoomSystem.GetMysteryManByTime();
+        UpdateSpecialTaskEvent(MysteryManIndex, time);
     }
 
     private void UpdateDailyTaskUI()
@@ -246,8 +246,8 @@ public class TaskPanel : UIBase
             else
             {
                 img_Silder.fillAmount = time / (maxTime * 60f);
-                float tt = time / 60f;
-                txt_SliderTime.text = $"{tt.ToString("0.00")}分钟/{maxTime}分钟";
+                float minutes = time / 60f;
+                txt_SliderTime.text = $"{minutes.ToString("0.00")}分钟/{maxTime}分钟";
                 btn_Receive.gameObject.SetActive(false);
                 tran_GetOn.gameObject.SetActive(true);
             }

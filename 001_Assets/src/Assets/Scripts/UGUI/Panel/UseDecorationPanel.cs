@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UseDecorationPanel : UIBase
 {
-    public override string UIName => $"UseDecorationPanel";
+    public override string UIName => "UseDecorationPanel";
 
     #region 组件
     Transform tran_Bg;

@@ -87,7 +87,7 @@ public class BuyGamePanel : UIBase
     }
     void BuyOk()
     {
-        dwc.GameIndex = (int)(info.food_id - 1);
+        dwc.GameIndex = info.food_id - 1;
         dwc.GameLevel = 1;
         dwc.IsUnlock = true;
         SystemManager.ArchiveSystem.SaveDWCDecorationStorageArchive();

@@ -60,8 +60,7 @@ public class BuyRolePanel : UIBase
     public void Init(string _roleName, int state)
     {
         rolename = _roleName;
-        List<DWCPersonnelItem> data1 = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels;
-        data = data1.Find(t => t.Chinese_name == _roleName);
+        data = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCPersonnels.Find(t => t.Chinese_name == _roleName);
 
         if (state == 0)
         {

@@ -42,8 +42,7 @@ public class CoinVesselPanel : UIBase
         {
             ShowItem<CoinItem>(tran_Vessel, item =>
             {
-                CoinItem coin = item as CoinItem;
-                HideItem(coin);
+                HideItem(item);
             });
         }
         tran_Mask.gameObject.SetActive(false);

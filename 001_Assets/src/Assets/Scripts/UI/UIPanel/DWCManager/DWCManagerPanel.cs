@@ -119,8 +119,7 @@ public class DWCManagerPanel : UIBase
         }
         ShowItem<DWCManagerDecorationItem>(tran_PanelPartent, item =>
         {
-            DWCManagerDecorationItem data = item as DWCManagerDecorationItem;
-            itemList[0] = data;
+            itemList[0] = item;
         });
     }
     private void ShowGamePanel()
@@ -134,8 +133,7 @@ public class DWCManagerPanel : UIBase
         }
         ShowItem<DWCManagerGameItem>(tran_PanelPartent, item =>
         {
-            DWCManagerGameItem data = item as DWCManagerGameItem;
-            itemList[1] = data;
+            itemList[1] = item;
         });
     }
     private void ShowPersonelPanel()
@@ -149,8 +147,7 @@ public class DWCManagerPanel : UIBase
         }
         ShowItem<DWCManagerPersonelItem>(tran_PanelPartent, item =>
         {
-            DWCManagerPersonelItem data = item as DWCManagerPersonelItem;
-            itemList[2] = data;
+            itemList[2] = item;
         });
     }
 

@@ -119,7 +119,7 @@ public class DailyTaskItem : UIBase
                     HidePanel<TaskPanel>();
                 });
                 break;
-            case 3:
+            case (int)DayTaskEnum.OneClickCustomers:
                 ShowPanel<AutoSolicitPanel>(item =>
                 {
                     HidePanel<TaskPanel>();
