@@ -43,8 +43,8 @@ public class UserInfoPanel : UIBase
     {
         base.Start();
         OnClick(btn_Close, ClosePanel);
-        OnToggle(tog_Sound, showSound);
-        OnToggle(tog_Musich, showMusich);
+        OnToggle(tog_Sound, OnSoundToggle);
+        OnToggle(tog_Musich, OnMusicToggle);
 
         personalInfo = MainEntry.ServerModule.PersonalInfo;
         soundSystem = SystemManager.SoundSystem;
@@ -57,12 +57,12 @@ public class UserInfoPanel : UIBase
         base.Show();
     }
 
-    void showSound(bool isOn)
+    void OnSoundToggle(bool isOn)
     {
         soundSystem.SetAe(isOn);
     }
 
-    void showMusich(bool isOn)
+    void OnMusicToggle(bool isOn)
     {
         soundSystem.SetBgm(isOn);
     }

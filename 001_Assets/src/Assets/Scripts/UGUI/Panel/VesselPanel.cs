@@ -22,11 +22,11 @@ public class VesselPanel : UIBase
         base.Show();
     }
 
-    public void AddCustomerItem(Action<CustomerItem> customerItem)
+    public void AddCustomerItem(Action<CustomerItem> callback)
     {
         ShowItem<CustomerItem>(tran_Vessel, (item) =>
         {
-            customerItem?.Invoke(item as CustomerItem);
+            callback?.Invoke(item as CustomerItem);
         });
     }
 }

@@ -56,7 +56,7 @@ public class GameUpLevelPanel : UIBase
     public override void Start()
     {
         base.Start();
-        OnClick(btn_Buy, OnClickUse);
+        OnClick(btn_Buy, OnClickBuy);
         OnClick(btn_Close, ClosePanel);
 
     }
@@ -78,7 +78,7 @@ public class GameUpLevelPanel : UIBase
         });
         ShowPanelUI();
     }
-    private void OnClickUse()
+    private void OnClickBuy()
     {
         var dwcTarget = SystemManager.DWCManagerSystem.DWCManagerInfo.dwcGameItems[gameName].Find(t => t.level == dwc.GameLevel + 1);
         IsShowMoneyAddPanel(dwcTarget.need_money, BuyOk);
@@ -111,7 +111,7 @@ public class GameUpLevelPanel : UIBase
         SystemManager.GamingRoomSystem.SetGameInfo(gameName);
         GameEntry.EventModule.Dispatch("UpdateDWCGameUI");
 
-        SystemManager.UITipsSystem.RedAnim(dwcTarget.give_money, (Vector2)btn_Buy
+        SystemManager.UITipsSystem.RedAnim(dwcTarget.give_money, btn_Buy
           .transform.position, null, true, 10);
         ClosePanel();
     }

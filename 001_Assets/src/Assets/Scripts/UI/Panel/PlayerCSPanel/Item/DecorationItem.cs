@@ -98,12 +98,12 @@ public class DecorationItem : UIBase
         button.interactable = true;
         buttonSatate = 0;
         IsShowRed = true;
-        var item = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCDecorations[itemInfo.chinese_type];
-        if (item!=null)
+        var decorations = SystemManager.DWCManagerSystem.DWCManagerInfo.dWCDecorations[itemInfo.chinese_type];
+        if (decorations!=null)
         {
-            if (item.Count > itemIndex)
+            if (decorations.Count > itemIndex)
             {
-                txt_money.text = item[itemIndex].need_money.ToString();
+                txt_money.text = decorations[itemIndex].need_money.ToString();
             }
         }
 
